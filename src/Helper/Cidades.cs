@@ -1,0 +1,13 @@
+namespace bellato.Helper
+{
+    public partial class Cidades
+    {
+        /// <summary>
+        /// Empty constructor; the class is partial, so other members may be declared in further
+        /// parts.
+        /// </summary>
+        public Cidades()
+        {
+        }
+    }
+}

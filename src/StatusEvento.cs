@@ -1,0 +1,7 @@
+namespace bellato
+{
+    class StatusEvento
+    {
+        public static int Pesquisando;
+    }
+}
