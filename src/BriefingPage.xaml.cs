@@ -1,6 +1,5 @@
 using bellato.Component;
 using bellato.Model;
-using bellato.Services;
 using Plugin.FileUploader;
 using Plugin.FileUploader.Abstractions;
 using Plugin.Media;

@@ -1,5 +1,6 @@
 using bellato.Component;
 using bellato.Model;
+using ImageCircle.Forms.Plugin.Abstractions;
 using Rg.Plugins.Popup.Extensions;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 using bellato.Component;
-using bellato.CustomRenderer;
+using CustomRenderer;
 using bellato.Model;
 using Rg.Plugins.Popup.Extensions;
 using System;

@@ -6,7 +6,6 @@ using System.Linq;
 using bellato.Component;
 using Rg.Plugins.Popup.Extensions;
 using System.Collections.Generic;
-using bellato.Data;
 using Plugin.Media;
 
 namespace bellato

@@ -9,7 +9,6 @@ using Newtonsoft.Json;
 using Rg.Plugins.Popup.Extensions;
 using bellato.Component;
 using bellato.Helper;
-using bellato.Resources;
 using static bellato.AgendaPage;
 
 namespace bellato
