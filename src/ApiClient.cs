@@ -36,7 +36,7 @@ namespace bellato
         /// before the first request.
         /// </summary>
         HttpClient client = new HttpClient();
-		private string url = "https://backend.example/server/API/";
+		private string url = Environment.GetEnvironmentVariable("BELLATO_API_URL") ?? "https://backend.example/server/API/";
 
 		public ApiClient()
         {

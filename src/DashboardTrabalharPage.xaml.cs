@@ -818,9 +818,7 @@ namespace bellato
 
         #region menus
         /// <summary>
-        /// The tips item is built and wired but never added to ToolbarItems, so it does not appear;
-        /// all added items use the secondary (overflow) order, which on some platforms hides their
-        /// icons.
+        /// All items use the secondary (overflow) order, which on some platforms hides their icons.
         /// </summary>
         private void MontarMenus(bool Trabalhar)
         {
@@ -866,6 +864,7 @@ namespace bellato
                 ToolbarItems.Add(itemAgenda);
                 ToolbarItems.Add(itemChecks);
                 ToolbarItems.Add(itemAvisoJobs);
+                ToolbarItems.Add(itemDicasTendencias);
                 ToolbarItems.Add(itemAvaliacoes);
             }
         }

@@ -196,7 +196,7 @@ namespace bellato.Payment
         public static string Chave { get; set; }
 
         HttpClient client = new HttpClient();
-        string url = "https://sandbox.moip.com.br/v2/";
+        string url = Environment.GetEnvironmentVariable("BELLATO_PAY_URL") ?? "https://sandbox.moip.com.br/v2/";
         public Pay()
         {
             Pay.Token = "YOUR_MOIP_TOKEN";

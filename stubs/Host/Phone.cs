@@ -41,7 +41,7 @@ namespace Host
             return phone;
         }
 
-        void Write(string line) => output.AppendLine(line);
+        void Write(string line) => output.AppendLine(line.Replace("\r\n", " ").Replace('\n', ' '));
 
         void Alert(AlertArguments a)
         {
