@@ -114,8 +114,8 @@ namespace bellato
             btnVoltar.Clicked += BtnVoltar_Clicked;
             btnExperiencia.Clicked += BtnExperiencia_Clicked;
 
-            // Stays null when the service returns no record. Experience then creates one only if
-            // no portfolio list came back.
+            // Stays null when the service returns no record. Experience creates one when
+            // it is missing.
             ContratanteUsuario = contratanteUsuario;
             IsLoading = false;
         }
@@ -128,7 +128,7 @@ namespace bellato
             var lista = await api.GetPortifolio(port);
             if (lista != null && lista.Count > 0)
             {
-                ContratanteUsuario.Portifolios = lista;
+                (ContratanteUsuario = ContratanteUsuario ?? new ContratanteUsuario { UsuarioId = ContratantePage.Usuario.UsuarioId }).Portifolios = lista;
             }
             else
             {

@@ -151,7 +151,7 @@ namespace bellato
             List<ExperienciaModelo> experiencias = await api.GetExperiencia(new ExperienciaModelo { UsuarioId = Usuario.UsuarioId });
             if (experiencias != null && experiencias.Count > 0)
             {
-                ModeloUsuario.ExperienciaModelos = experiencias;
+                (ModeloUsuario = ModeloUsuario ?? new ModeloUsuario { UsuarioId = Usuario.UsuarioId }).ExperienciaModelos = experiencias;
             }
             else if (ModeloUsuario == null)
             {

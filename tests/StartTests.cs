@@ -16,8 +16,10 @@ namespace Tests
         public void HelpPopupShowsOnlyTheFirstTime()
         {
             var phone = AppRun.Start();
-            Assert.Contains("popup: Cadastre-se para ter acesso ao bellato.", phone.Run("tap Cadastrar-se"));
-            Assert.Contains("page: CadastrarPage", phone.Run("tap OK"));
+            var first = phone.Run("tap Cadastrar-se");
+            Assert.Contains("page: CadastrarPage", first);
+            Assert.Contains("popup: Cadastre-se para ter acesso ao bellato.", first);
+            phone.Run("tap OK");
             phone.Run("back");
             var again = phone.Run("tap Cadastrar-se");
             Assert.Contains("page: CadastrarPage", again);

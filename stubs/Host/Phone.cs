@@ -28,6 +28,8 @@ namespace Host
             if (current == null)
             {
                 loop.Thread = Thread.CurrentThread;
+                // The app blocks on some calls; enough pool threads keep its background work from queueing.
+                ThreadPool.SetMinThreads(32, 32);
                 Device.PlatformServices = new PlatformServices(loop);
                 DependencyService.Register<ISystemResourcesProvider, SystemResources>();
                 MessagingCenter.Subscribe<Page, AlertArguments>(loop, Page.AlertSignalName, (p, a) => current.Alert(a));
@@ -87,18 +89,20 @@ namespace Host
         /// <summary>Runs the action on the main thread, lets the app's work settle, then reports what changed.</summary>
         void Do(Action action)
         {
-            var before = Screen();
+            var page = TopPage();
+            var popup = PopupNavigation.PopupStack.LastOrDefault();
             loop.Enqueue(() =>
             {
                 try { action(); }
                 catch (CommandException ex) { Write(ex.Message); }
             });
             loop.Settle(whenIdle: EnablePages);
-            var after = Screen();
-            if (after != before && after != null)
-                Write(after is Rg.Plugins.Popup.Pages.PopupPage
-                    ? $"popup: {string.Join(" ", Views(after).OfType<Label>().Select(l => l.Text))}"
-                    : $"page: {after.GetType().Name} \"{after.Title}\"");
+            var top = TopPage();
+            if (top != page && top != null)
+                Write($"page: {top.GetType().Name} \"{top.Title}\"");
+            var topPopup = PopupNavigation.PopupStack.LastOrDefault();
+            if (topPopup != popup && topPopup != null)
+                Write($"popup: {string.Join(" ", Views(topPopup).OfType<Label>().Select(l => l.Text))}");
         }
 
         // A platform marks the pages it shows; a page's alerts wait until then.
@@ -243,6 +247,7 @@ namespace Host
 
         object FindAny(string x)
         {
+            x = x.Trim('"');
             int nth = 1;
             int hash = x.LastIndexOf('#');
             if (hash > 0 && int.TryParse(x.Substring(hash + 1), out var n)) { nth = n; x = x.Substring(0, hash); }

@@ -35,8 +35,8 @@ namespace Host
 
         public void Enqueue(Action action) => queue.Add(action);
 
-        /// <summary>Runs the queued work until none has come for quietMs (at most maxMs in all).</summary>
-        public void Settle(int quietMs = 400, int maxMs = 30000, Action whenIdle = null)
+        /// <summary>Runs the queued work until none has come for quietMs and the thread pool has none waiting (at most maxMs in all).</summary>
+        public void Settle(int quietMs = 250, int maxMs = 30000, Action whenIdle = null)
         {
             var previous = Current;
             SetSynchronizationContext(this);
@@ -49,11 +49,11 @@ namespace Host
                     if (!queue.TryTake(out var action, quietMs))
                     {
                         whenIdle?.Invoke();
-                        if (queue.Count == 0) break;
+                        if (queue.Count == 0 && ThreadPool.PendingWorkItemCount == 0) break;
                         continue;
                     }
                     try { action(); }
-                    catch (Exception ex) { Output("error: " + ex.GetBaseException().Message); if (Environment.GetEnvironmentVariable("HOST_TRACE") != null) Output(ex.ToString()); }
+                    catch (Exception ex) { Output("error: " + ex.GetBaseException().Message); }
                 }
             }
             finally { SetSynchronizationContext(previous); }
