@@ -117,8 +117,8 @@ namespace bellato
 
             // Each role gets at most one candidate, taken from the first tier that yields someone:
             // gender plus both attributes, then gender plus etnia, then gender plus requisito,
-            // then gender alone. The later tiers skip anyone already marked Selecionado, so one
-            // person is not offered for two roles through a fallback tier.
+            // then gender alone. Every tier skips anyone already marked Selecionado, so one person
+            // is not offered for two roles.
             foreach (var modelo in evento.ModeloEventos)
             {
                 // Etnia is matched against CorHair's field CorCabelo and Requisito against
@@ -127,7 +127,7 @@ namespace bellato
                 var etnia = Convert.ToInt32(modelo.Etnia);
                 var requisito = Convert.ToInt32(modelo.Requisito);
 
-            var primeira = lstModelos.Where(w => lstUsuarioComFotos.Contains(w.UsuarioId)).Where(x => x.Genero == modelo.Genero && x.CorCabelo == etnia && x.CorPele == requisito).Take(1).ToList();
+            var primeira = lstModelos.Where(w => lstUsuarioComFotos.Contains(w.UsuarioId)).Where(x => x.Selecionado == false && x.Genero == modelo.Genero && x.CorCabelo == etnia && x.CorPele == requisito).Take(1).ToList();
                 var count = 0;
                 foreach (var it in primeira)
                 {
@@ -714,6 +714,7 @@ namespace bellato
                 btnContinuar.IsEnabled = false;
                 Evento.ProfissionaisSelecionados = lstProfissionais;
                 var client = new ApiClient();
+                await client.SaveEvento(Evento);
             }
             catch (Exception)
             {

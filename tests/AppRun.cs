@@ -16,6 +16,8 @@ namespace Tests
     {
         static AppRun()
         {
+            System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+            System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "bellato-tests-" + Guid.NewGuid()));
             Environment.SetEnvironmentVariable("BELLATO_GALLERY", Path.Combine(AppContext.BaseDirectory, "foto.png"));
             var backend = Backend.Server.Build(new[] { "--urls", "http://127.0.0.1:0" });

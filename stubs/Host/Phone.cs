@@ -70,7 +70,7 @@ namespace Host
                 case "show": Do(() => Show()); break;
                 case "tap": Do(() => Tap(rest)); break;
                 case "done": Do(() => Completed(rest)); break;
-                case "type": Do(() => { var (x, text) = Split(rest); Find<InputView>(x).Text = text; }); break;
+                case "type": Do(() => { var (x, text) = Split(rest); ((InputView)FindAny(x, o => o is InputView)).Text = text; }); break;
                 case "pick": Do(() => { var (x, value) = Split(rest); Pick(x, value); }); break;
                 case "answer": Do(() => Answer(rest)); break;
                 case "back": Do(() => Back()); break;
@@ -228,9 +228,9 @@ namespace Host
             foreach (var v in views)
             {
                 names.TryGetValue(v, out var name);
-                bool layoutLike = v is Layout || v is ContentView || v is ActivityIndicator || v is BoxView || (v is Image && name == null);
+                bool layoutLike = v is Layout || v is ContentView || v is ActivityIndicator || v is BoxView;
                 if (layoutLike && !Tappable(v)) continue;
-                if (name == null && Text(v) == null && !(v is InputView) && !(v is Picker) && !Tappable(v)) continue;
+                if (name == null && Text(v) == null && !(v is InputView) && !(v is Picker) && !Tappable(v) && (v as Image)?.Source == null) continue;
                 Write("  " + Describe(v, name));
             }
             foreach (var item in ToolbarItems(screen))
@@ -245,7 +245,8 @@ namespace Host
 
         // ---- finding and working the views ----
 
-        object FindAny(string x)
+        /// <summary>The view (or toolbar item) that X names, among those the command can work.</summary>
+        object FindAny(string x, Func<object, bool> workable)
         {
             x = x.Trim('"');
             int nth = 1;
@@ -256,20 +257,19 @@ namespace Host
             var names = Names(screen, views);
             bool Same(string a) => a != null && string.Equals(a.Trim(), x.Trim(), StringComparison.OrdinalIgnoreCase);
             var found = views.Where(v => (names.TryGetValue(v, out var name) && Same(name)) || Same(Text(v))
-                    || (v is Entry e && Same(e.Placeholder)) || (v is Editor ed && Same(ed.Placeholder)) || (v is Picker p && Same(p.Title)))
+                    || (v is Entry e && Same(e.Placeholder)) || (v is Editor ed && Same(ed.Placeholder)) || (v is Picker p && Same(p.Title))
+                    || (v is Image i && i.Source is FileImageSource f && Same(f.File)))
                 .Cast<object>()
                 .Concat(ToolbarItems(screen).Where(t => Same(t.Text)))
+                .Where(workable)
                 .ToList();
             if (found.Count < nth) throw new CommandException($"not found: {x}" + (nth > 1 ? "#" + nth : ""));
             return found[nth - 1];
         }
 
-        T Find<T>(string x) where T : class =>
-            FindAny(x) as T ?? throw new CommandException($"{x} is not a {typeof(T).Name}");
-
         void Tap(string x)
         {
-            switch (FindAny(x))
+            switch (FindAny(x, o => o is Button || o is ImageButton || o is ToolbarItem || (o is View v && Tappable(v))))
             {
                 case Button b when !b.IsEnabled: throw new CommandException($"{x} is disabled");
                 case Button b: b.SendClicked(); break;
@@ -284,7 +284,7 @@ namespace Host
 
         void Completed(string x)
         {
-            switch (FindAny(x))
+            switch (FindAny(x, o => o is Entry || o is Editor))
             {
                 case Entry e: e.SendCompleted(); break;
                 case Editor e: e.SendCompleted(); break;
@@ -295,7 +295,7 @@ namespace Host
         void Pick(string x, string value)
         {
             var inv = CultureInfo.InvariantCulture;
-            switch (FindAny(x))
+            switch (FindAny(x, o => o is Picker || o is Slider || o is Stepper || o is Switch || o is DatePicker || o is TimePicker))
             {
                 case Picker p:
                     int index = p.Items.ToList().FindIndex(i => string.Equals(i, value, StringComparison.OrdinalIgnoreCase));
