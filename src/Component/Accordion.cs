@@ -15,16 +15,11 @@ namespace bellato.Component
         /// </summary>
         public bool FirstExpaned { get; set; }
 
-        public Accordion()
-        {
-            Content = new StackLayout { Spacing = 1 };
-        }
-
         public void DataBind()
         {
             var stack = new StackLayout { Spacing = 1 };
             bool first = true;
-            foreach (var source in DataSource ?? new List<AccordionSource>())
+            foreach (var source in DataSource)
             {
                 var header = new Button
                 {
