@@ -27,7 +27,6 @@ namespace Host
         {
             if (current == null)
             {
-                loop.Thread = Thread.CurrentThread;
                 // The app blocks on some calls; enough pool threads keep its background work from queueing.
                 ThreadPool.SetMinThreads(32, 32);
                 Device.PlatformServices = new PlatformServices(loop);
@@ -278,7 +277,6 @@ namespace Host
                 case View v when Tappable(v):
                     foreach (var g in v.GestureRecognizers.OfType<TapGestureRecognizer>().ToList()) g.SendTapped(v);
                     break;
-                default: throw new CommandException($"{x} cannot be tapped");
             }
         }
 
@@ -288,7 +286,6 @@ namespace Host
             {
                 case Entry e: e.SendCompleted(); break;
                 case Editor e: e.SendCompleted(); break;
-                default: throw new CommandException($"{x} is not an entry");
             }
         }
 
@@ -307,7 +304,6 @@ namespace Host
                 case Switch s: s.IsToggled = value == "on" || value == "true"; break;
                 case DatePicker d: d.Date = DateTime.ParseExact(value, "yyyy-MM-dd", inv); break;
                 case TimePicker t: t.Time = TimeSpan.ParseExact(value, @"hh\:mm", inv); break;
-                default: throw new CommandException($"{x} cannot be picked");
             }
         }
 
