@@ -29,6 +29,7 @@ namespace Host
             {
                 // The app blocks on some calls; enough pool threads keep its background work from queueing.
                 ThreadPool.SetMinThreads(32, 32);
+                HttpRequests.Watch();
                 Device.PlatformServices = new PlatformServices(loop);
                 DependencyService.Register<ISystemResourcesProvider, SystemResources>();
                 MessagingCenter.Subscribe<Page, AlertArguments>(loop, Page.AlertSignalName, (p, a) => current.Alert(a));
@@ -212,6 +213,7 @@ namespace Host
                 case TimePicker t: s.Append(" time=" + t.Time.ToString(@"hh\:mm")); break;
                 case Image i when i.Source is UriImageSource u: s.Append(" source=" + u.Uri); break;
                 case Image i when i.Source is FileImageSource f: s.Append(" source=" + f.File); break;
+                case WebView w when w.Source is UrlWebViewSource u: s.Append(" source=" + u.Url); break;
             }
             if (Tappable(v)) s.Append(" (tap)");
             return s.ToString();

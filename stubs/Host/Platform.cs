@@ -2,6 +2,8 @@
 // that runs a queue of work, timers, a ticker, named sizes, and opening addresses (printed, never fetched).
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -35,7 +37,8 @@ namespace Host
 
         public void Enqueue(Action action) => queue.Add(action);
 
-        /// <summary>Runs the queued work until none has come for quietMs and the thread pool has none waiting (at most maxMs in all).</summary>
+        /// <summary>Runs the queued work until none has come for quietMs, the thread pool has none waiting and no HTTP
+        /// request is in flight (at most maxMs in all).</summary>
         public void Settle(int quietMs = 250, int maxMs = 30000, Action whenIdle = null)
         {
             var previous = Current;
@@ -49,7 +52,7 @@ namespace Host
                     if (!queue.TryTake(out var action, quietMs))
                     {
                         whenIdle?.Invoke();
-                        if (queue.Count == 0 && ThreadPool.PendingWorkItemCount == 0) break;
+                        if (queue.Count == 0 && ThreadPool.PendingWorkItemCount == 0 && HttpRequests.InFlight == 0) break;
                         continue;
                     }
                     try { action(); }
@@ -58,6 +61,29 @@ namespace Host
             }
             finally { SetSynchronizationContext(previous); }
         }
+    }
+
+    /// <summary>Counts the HttpClient requests in flight, through .NET's HTTP diagnostics (request and response events).</summary>
+    class HttpRequests : IObserver<DiagnosticListener>, IObserver<KeyValuePair<string, object>>
+    {
+        static int inFlight;
+        public static int InFlight => Volatile.Read(ref inFlight);
+        public static void Watch() => DiagnosticListener.AllListeners.Subscribe(new HttpRequests());
+
+        public void OnNext(DiagnosticListener listener)
+        {
+            if (listener.Name == "HttpHandlerDiagnosticListener")
+                listener.Subscribe(this, name => name == "System.Net.Http.Request" || name == "System.Net.Http.Response");
+        }
+
+        public void OnNext(KeyValuePair<string, object> e)
+        {
+            if (e.Key == "System.Net.Http.Request") Interlocked.Increment(ref inFlight);
+            else if (e.Key == "System.Net.Http.Response") Interlocked.Decrement(ref inFlight);
+        }
+
+        public void OnCompleted() { }
+        public void OnError(Exception error) { }
     }
 
     public class PlatformServices : IPlatformServices

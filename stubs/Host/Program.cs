@@ -1,5 +1,6 @@
 // Stand-in for the phone platform's start: runs the app, then reads one command a line from standard input.
 using System;
+using System.Globalization;
 
 namespace Host
 {
@@ -7,6 +8,8 @@ namespace Host
     {
         static void Main()
         {
+            // A phone set up in Brazil: the app's texts, money placeholders ("250,00") and totals assume it.
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = new CultureInfo("pt-BR");
             var phone = Phone.Start();
             Console.Write(phone.Take());
             Console.WriteLine("commands: show | tap X | type X TEXT | done X | pick X VALUE | answer TEXT | back");
