@@ -356,8 +356,8 @@ namespace bellato
 
             await LoadModelo();
             // MontarDados runs after LoadModelo so that Contratante is set. If Contratante is
-            // still null it returns and leaves the name, start date and phone block empty, and
-            // nothing later on this page fills that block.
+            // still null it returns and leaves the name, start date and phone block empty until
+            // TriggerPage fills it once the profile modal has saved.
             MontarDados();
             await LoadExperiencias();
 
@@ -404,11 +404,12 @@ namespace bellato
             await Navigation.PushModalAsync(Page, true);
         }
 
-        private void TriggerPage()
+        private async System.Threading.Tasks.Task TriggerPage()
         {
-            // These loads are started without being awaited, so they run at the same time and can
-            // finish in any order. Each one redraws its own section when its call returns.
-            LoadModelo();
+            // Only LoadModelo is awaited, so MontarDados runs with the saved profile; the other
+            // loads run at the same time and each redraws its own section when its call returns.
+            await LoadModelo();
+            MontarDados();
             LoadExperiencias();
             LoadFotosList();
             // LoadHelp shows its popup only while no stored item exists under this key. Once the
@@ -487,6 +488,7 @@ namespace bellato
 
         private async void MontarDados()
         {
+            stDadosV.Children.Clear();
             if (Usuario == null) return;
             if (Contratante == null) return;
 
@@ -494,8 +496,6 @@ namespace bellato
             // as "Maria" and "MARIA" stays "MARIA". An empty Nome throws on Substring(0, 1), and a
             // null Nome throws on ToLower.
             Label label17 = new Label() { Text = Usuario.Nome.ToLower().ToString().Substring(0, 1).ToUpper() + Usuario.Nome.Substring(1), FontAttributes = FontAttributes.Bold, FontSize = 24, TextColor = Color.Black, HorizontalOptions = LayoutOptions.CenterAndExpand, VerticalOptions = LayoutOptions.Center, HeightRequest = 45 };
-            // stDadosV is never cleared, so each call to MontarDados appends another copy of these
-            // three labels.
             stDadosV.Children.Add(label17);
             Label label18 = new Label() { Text = $"Desde: {@Contratante.dtcriacao}", FontAttributes = FontAttributes.None, TextColor = Color.Black, HorizontalOptions = LayoutOptions.CenterAndExpand, VerticalOptions = LayoutOptions.Start, HeightRequest = 30 };
             stDadosV.Children.Add(label18);

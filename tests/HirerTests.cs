@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Tests
@@ -13,6 +14,12 @@ namespace Tests
             var saved = phone.Run("answer Ok", "type txtEmpresa Eventos Brasil", "pick pcTipoEmpresa Serviços", "pick pcAutonomo Sim", "tap Salvar", "answer Ok");
             Assert.Contains("alert: bellato: Dados salvo com sucesso!", saved);
             Assert.Contains("page: DashboardContratarPage", saved);
+            phone.CloseHelp();
+            foreach (var dashboardNow in new[] { phone.Run("show"), phone.Run("tap stMedidasDireitaV", "tap Salvar", "answer Ok", "show") })
+            {
+                Assert.Single(Regex.Matches(dashboardNow, "Label \"Maria souza\""));
+                Assert.Single(Regex.Matches(dashboardNow, "Label \"Fone: 11999998888\""));
+            }
 
             phone = AppRun.Start(keepDatabase: true);
             phone.Login(email);
