@@ -368,6 +368,18 @@ namespace bellato
         /// </summary>
         private void BtnProcessar_Clicked(object sender, EventArgs e)
         {
+            // A role with people needs a fee that reads as a number; a field never typed in counts as zero.
+            foreach (var (quantidade, caches) in new[] { (pcQuantidadeCredenciamento, txtCachesCredenciamento), (pcQuantidadeHostess, txtCachesHostess),
+                (pcQuantidadePromoters, txtCachesPromoters), (pcQuantidadeRecepcionista, txtCachesRecepcionista),
+                (pcQuantidadeRecepcionistaBilingui, txtCachesRecepcionistaBilingui), (pcQuantidadeSupervisor, txtCachesSupervisor) })
+            {
+                if (Convert.ToInt16(quantidade.SelectedItem) > 0 && caches.Text != null && !double.TryParse(caches.Text, out _))
+                {
+                    DisplayAlert("bellato", "Informe o cachê por turno.", "Ok");
+                    return;
+                }
+            }
+
             // The list is replaced rather than appended to, so clicking Processar again
             // recalculates from scratch instead of counting staff twice.
             Evento.ModeloEventos = new List<ModeloEvento>();

@@ -99,7 +99,7 @@ namespace bellato
                     return;
                 }
 
-                if (txtCpf.Text.Length < 11)
+                if (string.IsNullOrEmpty(txtCpf.Text) || txtCpf.Text.Length < 11)
                 {
                     await DisplayAlert("bellato", "Cpf ou Cnpj em formato incorreto.", "Ok");
                     return;

@@ -295,8 +295,8 @@ namespace bellato
         /// </summary>
         private async void MontarTela()
         {
-            // imgFoto is placed here and also added again by LoadFoto on every successful photo
-            // load. That puts the same view under stFotoHV2 more than once.
+            // imgFoto is placed here and added again by LoadFoto on every successful photo load;
+            // adding a view already in stFotoHV2 leaves it where it is.
             stFotoHV2.Children.Add(imgFoto);
             stFotoHV1.Children.Add(stFotoHVEC);
             stFotoHV1.Children.Add(stFotoHVEB);
@@ -455,18 +455,15 @@ namespace bellato
         {
             ApiClient client = new ApiClient();
             var f = await client.GetPortifolio(new PortifolioContratante { UsuarioId = Usuario.UsuarioId });
-            // A null reply keeps the previous static Portifolios, which may belong to an earlier
-            // page instance because the field is static.
-            if (f != null)
-                Portifolios = f;
+            // The field is static, so a null reply gives an empty list rather than keeping the
+            // entries of a page shown earlier, perhaps to another user.
+            Portifolios = f ?? new List<PortifolioContratante>();
             MontarExperiencias();
         }
 
         private void MontarExperiencias()
         {
             stExpEsquerdaV.Children.Clear();
-            // Portifolios is null until the first successful load, so a null reply on the first
-            // load throws here.
             foreach(var i in Portifolios){
                 // Ano is formatted with ToString, giving text such as "Festival em 2019".
                 Label label = new Label { Text = $"{i.Evento} em {i.Ano.ToString()}", FontSize = 16, VerticalOptions = LayoutOptions.CenterAndExpand, HorizontalOptions = LayoutOptions.StartAndExpand, VerticalTextAlignment = TextAlignment.Start };
@@ -479,9 +476,9 @@ namespace bellato
         {
             ApiClient client = new ApiClient();
             var f = await client.GetContratanteUsuario(new ContratanteUsuario { UsuarioId = Usuario.UsuarioId });
-            // As with the portfolio, a null reply leaves the previous static Contratante in place.
-            if (f != null)
-                Contratante = f;
+            // As with the portfolio, a null reply (no profile saved yet) clears the static
+            // Contratante, so no earlier user's company is shown.
+            Contratante = f;
 
             MontarMedidas();
         }

@@ -328,8 +328,8 @@ namespace bellato
         /// </summary>
         private async void MontarTela()
         {
-            // imgFoto is added here and again in LoadFoto whenever photos exist; a view can have
-            // only one parent, so the later Add moves it rather than duplicating it.
+            // imgFoto is added here and again in LoadFoto whenever photos exist; adding a view
+            // already in stFotoHV2 leaves it where it is.
             stFotoHV2.Children.Add(imgFoto);
             stFotoHV1.Children.Add(stFotoHVEC);
             stFotoHV1.Children.Add(stFotoHVEB);
@@ -620,18 +620,14 @@ namespace bellato
             stMedidasDireitaV.Children.Add(esqLabel12);
         }
         /// <summary>
-        /// A null reply from the server keeps the previous list; Experiencias stays null until a
-        /// first successful load, and MontarExperiencias then throws in its foreach.
+        /// A null reply from the server gives an empty list, so no earlier user's experiences stay.
         /// </summary>
         private async Task LoadExperiencias()
         {
             ApiClient apiClient = new ApiClient();
 
             List<ExperienciaModelo> _experiencias = await apiClient.GetExperiencia(new ExperienciaModelo() { UsuarioId = Usuario.UsuarioId });
-            if (_experiencias != null)
-            {
-                Experiencias = _experiencias;
-            }
+            Experiencias = _experiencias ?? new List<ExperienciaModelo>();
 
             MontarExperiencias();
         }
@@ -655,18 +651,15 @@ namespace bellato
             }
         }
         /// <summary>
-        /// A null reply keeps the previous model, so stale measurements remain rather than being
-        /// blanked.
+        /// A null reply (no profile saved yet) clears Modelo, so no earlier user's measurements are
+        /// shown.
         /// </summary>
         private async Task LoadModelo()
         {
             ApiClient apiClient = new ApiClient();
 
             ModeloUsuario _modelousuario = await apiClient.GetModeloUsuario(new ModeloUsuario() { UsuarioId = Usuario.UsuarioId });
-            if (_modelousuario != null)
-            {
-                Modelo = _modelousuario;
-            }
+            Modelo = _modelousuario;
 
             await MontarMedidas();
         }

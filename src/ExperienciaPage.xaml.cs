@@ -342,7 +342,7 @@ namespace bellato
                 var btnRemover = new Button
                 {
                     Text = "x",
-                    CommandParameter = it.ExperienciaId.ToString(),
+                    CommandParameter = it,
                     FontSize = 12,
                     BackgroundColor = Color.FromHex("#7B4597"),
                     BorderRadius = 5,
@@ -376,11 +376,11 @@ namespace bellato
             
             if (!String.IsNullOrEmpty(btn.CommandParameter.ToString()))
             {
-                // CommandParameter holds the ExperienciaId set in AdicionarNoStack, so the lookup
-                // below goes by that id.
-                int btnId = Convert.ToInt16(btn.CommandParameter.ToString());
+                // CommandParameter holds the entry itself, set in AdicionarNoStack, so new entries
+                // (all with ExperienciaId 0) are told apart.
+                var item = (ExperienciaModelo)btn.CommandParameter;
 
-                Usuario.ExperienciaModelos.Where(x => x.ExperienciaId == btnId).FirstOrDefault().st = false;
+                item.st = false;
 
                 this.LoadListagem();
             }            

@@ -77,6 +77,7 @@ namespace bellato
             {
                 // Only a failure clears the spinner here; on success the page is closed.
                 IsLoading = false;
+                await DisplayAlert("bellato", "Problemas ao salvar dados, tente novamente.", "Ok");
             }
         }
 

@@ -164,9 +164,10 @@ namespace bellato
             }
             catch (Exception ex)
             {
-                // Any failure only clears the spinner, leaving the form ready for another try.
+                // Any failure clears the spinner and says so, leaving the form ready for another try.
                 IsLoading = false;
                 var erro = ex.Message;
+                await DisplayAlert("bellato", "Problemas ao entrar, tente novamente. " + erro, "Ok");
             }
         }
 

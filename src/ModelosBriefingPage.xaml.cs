@@ -173,6 +173,8 @@ namespace bellato
                             Outros = it.Outros,
                             Images = fotos.Where(f => f.UsuarioId == it.UsuarioId).Select(p => p.pathUri).ToList(),
                             CaracteristicasDaSelecao = "Não atende os requisitos",
+                            Turno = modelo.QtdTurnos,
+                            Valor = modelo.ValorCache,
                             Tipo = modelo.Tipo
                         });
                         count++;
@@ -201,7 +203,9 @@ namespace bellato
                             IdUsuario = it.UsuarioId,
                             Outros = it.Outros,
                             Images = fotos.Where(f => f.UsuarioId == it.UsuarioId).Select(p => p.pathUri).ToList(),
-                            CaracteristicasDaSelecao = "Não atende os requisitos e etnia",
+                            CaracteristicasDaSelecao = "Não atende a etnia",
+                            Turno = modelo.QtdTurnos,
+                            Valor = modelo.ValorCache,
                             Tipo = modelo.Tipo
                         });
                         count++;
@@ -229,6 +233,8 @@ namespace bellato
                             Outros = it.Outros,
                             Images = fotos.Where(f => f.UsuarioId == it.UsuarioId).Select(p => p.pathUri).ToList(),
                             CaracteristicasDaSelecao = "Não atende os requisitos e etnia",
+                            Turno = modelo.QtdTurnos,
+                            Valor = modelo.ValorCache,
                             Tipo = modelo.Tipo
                         });
                         count++;
@@ -614,9 +620,16 @@ namespace bellato
             var tipoC = lstProfissionais.Where(x => x.IdUsuario == idUsuario).FirstOrDefault();
             tipoC.Aprovada = false;
             var profSelecao = lstProfissionaisBKP.FirstOrDefault();
-            // The substitute takes over the role's Tipo, so the type line of the row stays correct
-            // without being redrawn.
+            if (profSelecao == null)
+            {
+                DisplayAlert("bellato", "Não há outros profissionais para substituir.", "Ok");
+                return;
+            }
+            // The substitute takes over the role's Tipo, shifts and fee, so the type line of the
+            // row stays correct without being redrawn and the saved event keeps them.
             profSelecao.Tipo = tipoC.Tipo;
+            profSelecao.Turno = tipoC.Turno;
+            profSelecao.Valor = tipoC.Valor;
             lstProfissionais.Add(profSelecao);
             lstProfissionaisBKP.Remove(profSelecao);
             var images = profSelecao.Images;

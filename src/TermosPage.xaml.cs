@@ -44,6 +44,7 @@ namespace bellato
         private async void BtnAceitarTermo_Clicked(object sender, EventArgs e)
         {
             ApiClient apiClient = new ApiClient();
+            btnAceitarTermo.IsEnabled = false;
 
             TermoUsuario retTermo = await apiClient.SaveTermoUsuario(new TermoUsuario
             {
@@ -67,6 +68,8 @@ namespace bellato
                 await DisplayAlert("bellato", "Problemas ao salvar o aceite do termo, tente novamente.",
                       "Entendi");
             }
+            // Disabled only while the request runs, so a second tap cannot save the acceptance twice.
+            btnAceitarTermo.IsEnabled = true;
         }
 
         private async void LoadHelp(string _message, string nameKey)

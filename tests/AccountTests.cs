@@ -27,11 +27,14 @@ namespace Tests
         [InlineData("", "segredo1", "12345678901", "Dados obrigátorios não preenchidos")]
         [InlineData("ana@mail.example", "abc", "12345678901", "A senha deve ser de no mínimo 6 caracteres.")]
         [InlineData("ana@mail.example", "segredo1", "1234", "Cpf ou Cnpj em formato incorreto.")]
+        [InlineData("ana@mail.example", "segredo1", null, "Cpf ou Cnpj em formato incorreto.")]
         [InlineData("ana-mail.example", "segredo1", "12345678901", "E-mail em formato incorreto!")]
         public void RegisterChecksTheForm(string email, string senha, string cpf, string alert)
         {
             var phone = AppRun.Start(keepDatabase: true);
-            var output = phone.Run("tap Cadastrar-se", "type txtNome Ana", "type txtEmail " + email, "type txtCpf " + cpf,
+            phone.Run("tap Cadastrar-se");
+            phone.CloseHelp();
+            var output = phone.Run("type txtNome Ana", "type txtEmail " + email, cpf == null ? "show" : "type txtCpf " + cpf,
                 "type txtTelefone 1133334444", "type txtSenha " + senha, "type txtConfirmarSenha " + senha, "tap Salvar");
             Assert.Contains("alert: bellato: " + alert, output);
         }

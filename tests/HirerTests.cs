@@ -28,6 +28,9 @@ namespace Tests
             Assert.Contains("Label \"Eventos Brasil\"", dashboard);
             Assert.Contains("Label \"Serviços\"", dashboard);
             Assert.Contains("Label \"Sim\"", dashboard);
+
+            phone = AppRun.NewUserWithRole(AppRun.NewEmail("leo"), "Contratar");
+            Assert.DoesNotContain("Eventos Brasil", phone.Run("back") + phone.CloseHelp() + phone.Run("show"));
         }
 
         [Fact]

@@ -88,6 +88,22 @@ namespace Tests
         }
 
         [Fact]
+        public void ARejectedWorkerIsReplacedWhileOthersRemainAndTheShiftsAndFeeAreSaved()
+        {
+            var phone = HirerAtBriefing();
+            phone.Run("tap Recepcionista", "pick pcQuantidadeRecepcionista 1", "pick pcQtdTurnosRecepcionista 2",
+                "type txtCachesRecepcionista 250", "tap Processar", "tap Prosseguir");
+            phone.CloseHelp();
+            phone.Run("pick Gênero Feminino", "pick Etnia/Cabelo Loiro", "pick Requisitos Negro (a)", "tap Processar");
+            phone.CloseHelp();
+            Assert.Contains("Label \"SUBSTITUTA\"", phone.Run("tap reprovada.png", "show"));
+            Assert.Contains("alert: bellato: Não há outros profissionais para substituir.", phone.Run("tap reprovada.png"));
+            Assert.Contains("page: BrowserPage", phone.Run("answer Ok", "tap aprovada.png", "tap Continuar"));
+            var aprovada = Assert.Single(((bellato.BrowserPage)phone.TopPage()).Evento.ProfissionaisSelecionados, p => p.Aprovada);
+            Assert.Equal((2, 250.0), (aprovada.Turno, aprovada.Valor));
+        }
+
+        [Fact]
         public void FinalizeShowsTheGatewayRefusal()
         {
             var phone = HirerAtBriefing();
@@ -102,8 +118,9 @@ namespace Tests
         public void BriefingTotalsAddShiftsFeesAndCharges()
         {
             var phone = HirerAtBriefing();
-            var totals = phone.Run("tap Recepcionista", "pick pcQuantidadeRecepcionista 2", "pick pcQtdTurnosRecepcionista 2",
-                "type txtCachesRecepcionista 250", "tap Hostess", "pick pcQuantidadeHostess 1", "type txtCachesHostess 100",
+            Assert.Contains("alert: bellato: Informe o cachê por turno.", phone.Run("tap Hostess", "pick pcQuantidadeHostess 1", "type txtCachesHostess", "tap Processar"));
+            var totals = phone.Run("answer Ok", "tap Recepcionista", "pick pcQuantidadeRecepcionista 2", "pick pcQtdTurnosRecepcionista 2",
+                "type txtCachesRecepcionista 250", "type txtCachesHostess 100",
                 "tap Processar", "show");
             Assert.Contains("Total Cachês: ¤1,100.00 Taxa adm 20%: ¤220.00 Encargos 6%: ¤66.00 Total Geral: ¤1,386.00", totals);
         }

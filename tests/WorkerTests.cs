@@ -27,6 +27,9 @@ namespace Tests
             Assert.Contains("pcCidade title=\"Cidade\" selected=\"Niterói(RJ)\"", profile);
             Assert.Contains("pcCabelo title=\"Cabelo\" selected=\"Loiro\"", profile);
             Assert.Contains("dtNascimento date=1996-03-10", profile);
+
+            phone = AppRun.NewUserWithRole(AppRun.NewEmail("lia"), "Trabalhar");
+            Assert.DoesNotContain("Niterói(RJ)", phone.Run("back") + phone.CloseHelp() + phone.Run("show"));
         }
 
         [Fact]
@@ -37,9 +40,11 @@ namespace Tests
             phone.CloseHelp();
             Assert.Contains("alert: bellato: Ano e nome do evento obrigatórios?", phone.Run("tap Adicionar"));
             phone.Run("answer Ok", "type txtNome Desfile Verão", "type txtAno 2019", "tap Adicionar",
-                "type txtNome Feira Auto", "type txtAno 2021", "done txtAno", "tap Salvar", "answer Ok", "tap Voltar");
+                "type txtNome Feira Auto", "type txtAno 2021", "done txtAno", "type txtNome Mostra Arte", "type txtAno 2020", "tap Adicionar",
+                "tap x#3", "tap Salvar", "answer Ok", "tap Voltar");
             phone.CloseHelp();
             var dashboard = phone.Run("show");
+            Assert.DoesNotContain("Mostra Arte", dashboard);
             Assert.Contains("Label \"Desfile Verão em 2019\"", dashboard);
             Assert.Contains("Label \"Feira Auto em 2021\"", dashboard);
 

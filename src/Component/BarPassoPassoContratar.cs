@@ -83,6 +83,7 @@ namespace bellato.Component
             stackBtn3.Children.Add(btnPasso03);
             stackBtn4.Children.Add(btnPasso04);
             stackBtn5.Children.Add(btnPasso05);
+            stackBtn1.BackgroundColor = stackBtn2.BackgroundColor = stackBtn3.BackgroundColor = stackBtn4.BackgroundColor = stackBtn5.BackgroundColor = Color.Black;
             if (Convert.ToInt32(ind) == Convert.ToInt32(1)) {
                 stackBtn1.BackgroundColor = Color.Purple;
             }

@@ -117,7 +117,7 @@ namespace Host
                 typeof(VisualElement).GetProperty(nameof(VisualElement.IsPlatformEnabled)).SetValue(page, true);
         }
 
-        Page TopPage()
+        public Page TopPage()
         {
             var modals = App?.MainPage?.Navigation.ModalStack;
             Page top = modals != null && modals.Count > 0 ? modals[modals.Count - 1] : App?.MainPage;
