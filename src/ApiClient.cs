@@ -54,7 +54,7 @@ namespace bellato
             try
             {                
                 string emailString = email.ToString();
-                string uri = url + ListaAPIs.LOGIN_API + "?email=" + emailString;
+                string uri = url + ListaAPIs.LOGIN_API + "?email=" + Uri.EscapeDataString(emailString);
 
                 var response = await client.GetAsync(new Uri(uri));
                 // The body must be a JSON boolean. Anything else, or a null email failing at
@@ -84,7 +84,7 @@ namespace bellato
             try
             {
                 var httpContent = new StringContent(JsonConvert.SerializeObject(usuario), Encoding.UTF8, "application/json");
-                var resultadoObj = JsonConvert.DeserializeObject<Usuario>(client.PostAsync(ListaAPIs.LOGIN_API, httpContent).Result.Content.ReadAsStringAsync().Result);
+                var resultadoObj = JsonConvert.DeserializeObject<Usuario>((await client.PostAsync(ListaAPIs.LOGIN_API, httpContent)).Content.ReadAsStringAsync().Result);
                 // A positive UsuarioId is what marks the login as accepted. A null body or an id
                 // of zero or less returns null rather than throwing.
                 if (resultadoObj != null && resultadoObj.UsuarioId > 0)
@@ -297,7 +297,7 @@ namespace bellato
             string stringOrdem = ordem + Guid.NewGuid().ToString();
             try
             {
-                var uploadResult = await CrossFileUploader.Current.UploadFileAsync(url + "/Upload/user/PostUserImage",
+                var uploadResult = await CrossFileUploader.Current.UploadFileAsync(url + "Upload/user/PostUserImage",
                 new FilePathItem(stringOrdem, imageUrl));
                 // Only a 201 status counts as success. The upload result's Message is stored both
                 // as the response message and as pathUri, so pathUri holds whatever text came
@@ -378,10 +378,9 @@ namespace bellato
 
                 
 
-				// The last character is dropped to strip the trailing ';'. For ["3","7"], ids is
-				// "3;7;" and the query becomes "3;7". An empty list leaves ids empty, so
-				// Substring(0, -1) throws ArgumentOutOfRangeException, which is rethrown.
-				string uri = url + ListaAPIs.FOTOVIDEO_API + "?usuarios=" + ids.Substring(0, ids.Length-1);
+				// The trailing ';' is stripped. For ["3","7"], ids is "3;7;" and the query becomes
+				// "3;7". An empty list asks for no users.
+				string uri = url + ListaAPIs.FOTOVIDEO_API + "?usuarios=" + ids.TrimEnd(';');
 
 				var resultadoObj = JsonConvert.DeserializeObject<List<FotoVideoDTO>>(client.GetAsync(new Uri(uri)).Result.Content.ReadAsStringAsync().Result);
 				if (resultadoObj != null)
@@ -424,7 +423,7 @@ namespace bellato
 					return resultadoObj.Objeto;
                 }
                 else
-                    throw new Exception(linhaErro + ":" + resultadoObj.Mensagem);
+                    throw new Exception(resultadoObj.Mensagem);
                     
             }
             catch (Exception ex)
@@ -692,7 +691,7 @@ namespace bellato
                     return resultadoObj.Objeto;
                 }
                 else
-                    throw new Exception(linhaErro + ":" + resultadoObj.Mensagem);
+                    throw new Exception(resultadoObj.Mensagem);
 
             }
             catch (Exception ex)

@@ -115,6 +115,19 @@ namespace Tests
         }
 
         [Fact]
+        public void TheGatewayIsAskedForThePriceOnceAndAFailedOrderIsAnError()
+        {
+            var token = new bellato.Model.UsuarioToken { Nome = "Rui Souza", CPF = "12345678901", Telefone = "11999997777", Token = "CARD-1" };
+            var usuario = new bellato.Model.Usuario { Email = "rui@mail.example" };
+            Assert.Equal(63000, new bellato.Payment.Pay().CadastrarAsync(token, usuario, 63000).Result.amount.total);
+
+            var gateway = Environment.GetEnvironmentVariable("BELLATO_PAY_URL");
+            Environment.SetEnvironmentVariable("BELLATO_PAY_URL", "http://127.0.0.1:9/v2/");
+            try { Assert.NotEmpty(new bellato.Payment.Pay().CadastrarAsync(token, usuario, 63000).Result.errors); }
+            finally { Environment.SetEnvironmentVariable("BELLATO_PAY_URL", gateway); }
+        }
+
+        [Fact]
         public void BriefingTotalsAddShiftsFeesAndCharges()
         {
             var phone = HirerAtBriefing();

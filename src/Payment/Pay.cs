@@ -216,6 +216,9 @@ namespace bellato.Payment
         {
             Pedido.Customer newCliente = await CriarClienteAsync(usuariotoken, usuario.Email);
             Pedido newPedido = await PedidoClienteAsync(newCliente, price);
+            // Without an order there is nothing to pay, so the failure comes back as an error.
+            if (newPedido.id == null)
+                return new Pagamento { errors = new List<Pagamento.Error> { new Pagamento.Error { description = "pedido não criado" } } };
             Pagamento retPagamento = await PagamentoAsync(newCliente, usuariotoken, newPedido);
             return retPagamento;
         }
@@ -317,7 +320,7 @@ namespace bellato.Payment
                     currency = "BRL",
                     subtotals = new Pedido.Subtotals()
                     {
-                        shipping = price
+                        shipping = 0
                     }
                 },
                 items = new List<Pedido.Item>()
@@ -413,7 +416,7 @@ namespace bellato.Payment
             }
             catch (Exception ex)
             {
-                return new Pagamento();
+                return new Pagamento { errors = new List<Pagamento.Error> { new Pagamento.Error { description = ex.Message } } };
             }
         }
     }

@@ -32,12 +32,6 @@ namespace Backend
             builder.Logging.SetMinimumLevel(LogLevel.Warning);
             var app = builder.Build();
             var data = new Data(Path.Combine(Path.GetTempPath(), "bellato-uploads"));
-            // The app builds the upload address with a doubled slash ("API//Upload/...").
-            app.Use((context, next) =>
-            {
-                context.Request.Path = new PathString(context.Request.Path.Value.Replace("//", "/"));
-                return next();
-            });
             app.UseRouting();
             var api = app.MapGroup("/server/API");
             api.MapPost("/Login", (HttpRequest r) => Handle<Usuario>(r, data.Login));
