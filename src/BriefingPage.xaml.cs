@@ -15,7 +15,7 @@ namespace bellato
     {
         StackLayout vStackPrincipal, vStackBody, vStackHeader, vStackFooter;
         // Cores da aplicação
-        Xamarin.Forms.Color corRecep, corRecepB, corPromoters, corHostess, corCredenc, corSupervisor;
+        Color corRecepcionista, corRecepcionistaBilingui, corPromoters, corHostess, corCredenciamento, corSupervisor;
 
         StackLayout stackPrincipalRecepcionista, stackQuantidadeRecepcionista, stackTurnosRecepcionista, stackCacheRecepcionista;
         Label lblQuantidadeRecepcionista; Picker pcQuantidadeRecepcionista;
@@ -93,201 +93,141 @@ namespace bellato
             };
             #endregion
 
-            corRecep = Color.FromHex("#C534FC");
-            corRecepB = Color.FromHex("#9F33FA");
+            corRecepcionista = Color.FromHex("#C534FC");
+            corRecepcionistaBilingui = Color.FromHex("#9F33FA");
             corPromoters = Color.FromHex("#8933FE");
             corHostess = Color.FromHex("#31A3FC");
-            corCredenc = Color.FromHex("#91C8DE");
+            corCredenciamento = Color.FromHex("#91C8DE");
             corSupervisor = Color.FromHex("#8CCDDA");
 
             #region stacks Recepcionista
-            var stackPRecepcionista = new StackLayout { Orientation = StackOrientation.Vertical, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
-            stackPrincipalRecepcionista = stackPRecepcionista;
+            stackPrincipalRecepcionista = new StackLayout { Orientation = StackOrientation.Vertical, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
 
-            var stackQRecepcionista = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
-            stackQuantidadeRecepcionista = stackQRecepcionista;
+            stackQuantidadeRecepcionista = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
 
-            var stackTRecepcionista = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
-            stackTurnosRecepcionista = stackTRecepcionista;
+            stackTurnosRecepcionista = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
 
-            var stackCRecepcionista = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
-            stackCacheRecepcionista = stackCRecepcionista;
+            stackCacheRecepcionista = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
 
-            var lblQRecepcionista = new Label { Text = "Quantidade", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 300, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
-            lblQuantidadeRecepcionista = lblQRecepcionista;
+            lblQuantidadeRecepcionista = new Label { Text = "Quantidade", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 300, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
 
-            var pcQRecepcionista = new Picker { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 120, TextColor = Color.White, Title = "Quantidade", BackgroundColor = Color.Gray };
-            pcQuantidadeRecepcionista = pcQRecepcionista;
+            pcQuantidadeRecepcionista = new Picker { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 120, TextColor = Color.White, Title = "Quantidade", BackgroundColor = Color.Gray };
 
-            var lblTRecepcionista = new Label { Text = "Qtd. Turnos", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 150, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
-            lblTurnosRecepcionista = lblTRecepcionista;
+            lblTurnosRecepcionista = new Label { Text = "Qtd. Turnos", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 150, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
 
-            var pcTRecepcionista = new Picker { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 120, TextColor = Color.White, Title = "Quantidade", BackgroundColor = Color.Gray };
-            pcQtdTurnosRecepcionista = pcTRecepcionista;
+            pcQtdTurnosRecepcionista = new Picker { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 120, TextColor = Color.White, Title = "Quantidade", BackgroundColor = Color.Gray };
 
-            var lblCRecepcionista = new Label { Text = "Cachê por Turno", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 180, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
-            lblCachesRecepcionista = lblCRecepcionista;
+            lblCachesRecepcionista = new Label { Text = "Cachê por Turno", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 180, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
 
-            var txtCRecepcionista = new Entry { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 200, TextColor = Color.White, Placeholder = "250,00", BackgroundColor = Color.Gray, Keyboard = Keyboard.Numeric };
-            txtCachesRecepcionista = txtCRecepcionista;
+            txtCachesRecepcionista = new Entry { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 200, TextColor = Color.White, Placeholder = "250,00", BackgroundColor = Color.Gray, Keyboard = Keyboard.Numeric };
 
-            var stackPRecepcionistaBilingui = new StackLayout { Orientation = StackOrientation.Vertical, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
-            stackPrincipalRecepcionistaBilingui = stackPRecepcionistaBilingui;
+            stackPrincipalRecepcionistaBilingui = new StackLayout { Orientation = StackOrientation.Vertical, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
 
-            var stackQRecepcionistaBilingui = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
-            stackQuantidadeRecepcionistaBilingui = stackQRecepcionistaBilingui;
+            stackQuantidadeRecepcionistaBilingui = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
 
-            var stackTRecepcionistaBilingui = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
-            stackTurnosRecepcionistaBilingui = stackTRecepcionistaBilingui;
+            stackTurnosRecepcionistaBilingui = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
 
-            var stackCRecepcionistaBilingui = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
-            stackCacheRecepcionistaBilingui = stackCRecepcionistaBilingui;
+            stackCacheRecepcionistaBilingui = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
 
-            var lblQRecepcionistaBilingui = new Label { Text = "Quantidade", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 300, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
-            lblQuantidadeRecepcionistaBilingui = lblQRecepcionistaBilingui;
+            lblQuantidadeRecepcionistaBilingui = new Label { Text = "Quantidade", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 300, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
 
-            var pcQRecepcionistaBilingui = new Picker { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 120, TextColor = Color.White, Title = "Quantidade", BackgroundColor = Color.Gray };
-            pcQuantidadeRecepcionistaBilingui = pcQRecepcionistaBilingui;
+            pcQuantidadeRecepcionistaBilingui = new Picker { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 120, TextColor = Color.White, Title = "Quantidade", BackgroundColor = Color.Gray };
 
-            var lblTRecepcionistaBilingui = new Label { Text = "Qtd. Turnos", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 150, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
-            lblTurnosRecepcionistaBilingui = lblTRecepcionistaBilingui;
+            lblTurnosRecepcionistaBilingui = new Label { Text = "Qtd. Turnos", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 150, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
 
-            var pcTRecepcionistaBilingui = new Picker { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 120, TextColor = Color.White, Title = "Quantidade", BackgroundColor = Color.Gray };
-            pcQtdTurnosRecepcionistaBilingui = pcTRecepcionistaBilingui;
+            pcQtdTurnosRecepcionistaBilingui = new Picker { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 120, TextColor = Color.White, Title = "Quantidade", BackgroundColor = Color.Gray };
 
-            var lblCRecepcionistaBilingui = new Label { Text = "Cachê por Turno", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 180, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
-            lblCachesRecepcionistaBilingui = lblCRecepcionistaBilingui;
+            lblCachesRecepcionistaBilingui = new Label { Text = "Cachê por Turno", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 180, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
 
-            var txtCRecepcionistaBilingui = new Entry { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 200, TextColor = Color.White, Placeholder = "250,00", BackgroundColor = Color.Gray, Keyboard = Keyboard.Numeric };
-            txtCachesRecepcionistaBilingui = txtCRecepcionistaBilingui;
+            txtCachesRecepcionistaBilingui = new Entry { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 200, TextColor = Color.White, Placeholder = "250,00", BackgroundColor = Color.Gray, Keyboard = Keyboard.Numeric };
             #endregion
 
             #region stacks Promoters
-            var stackPPromoters = new StackLayout { Orientation = StackOrientation.Vertical, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
-            stackPrincipalPromoters = stackPPromoters;
+            stackPrincipalPromoters = new StackLayout { Orientation = StackOrientation.Vertical, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
 
-            var stackQPromoters = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
-            stackQuantidadePromoters = stackQPromoters;
+            stackQuantidadePromoters = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
 
-            var stackTPromoters = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
-            stackTurnosPromoters = stackTPromoters;
+            stackTurnosPromoters = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
 
-            var stackCPromoters = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
-            stackCachePromoters = stackCPromoters;
+            stackCachePromoters = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
 
-            var lblQPromoters = new Label { Text = "Quantidade", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 300, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
-            lblQuantidadePromoters = lblQPromoters;
+            lblQuantidadePromoters = new Label { Text = "Quantidade", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 300, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
 
-            var pcQPromoters = new Picker { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 120, TextColor = Color.White, Title = "Quantidade", BackgroundColor = Color.Gray };
-            pcQuantidadePromoters = pcQPromoters;
+            pcQuantidadePromoters = new Picker { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 120, TextColor = Color.White, Title = "Quantidade", BackgroundColor = Color.Gray };
 
-            var lblTPromoters = new Label { Text = "Qtd. Turnos", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 150, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
-            lblTurnosPromoters = lblTPromoters;
+            lblTurnosPromoters = new Label { Text = "Qtd. Turnos", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 150, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
 
-            var pcTPromoters = new Picker { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 120, TextColor = Color.White, Title = "Quantidade", BackgroundColor = Color.Gray };
-            pcQtdTurnosPromoters = pcTPromoters;
+            pcQtdTurnosPromoters = new Picker { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 120, TextColor = Color.White, Title = "Quantidade", BackgroundColor = Color.Gray };
 
-            var lblCPromoters = new Label { Text = "Cachê por Turno", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 180, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
-            lblCachesPromoters = lblCPromoters;
+            lblCachesPromoters = new Label { Text = "Cachê por Turno", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 180, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
 
-            var txtCPromoters = new Entry { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 200, TextColor = Color.White, Placeholder = "250,00", BackgroundColor = Color.Gray, Keyboard = Keyboard.Numeric };
-            txtCachesPromoters = txtCPromoters;
+            txtCachesPromoters = new Entry { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 200, TextColor = Color.White, Placeholder = "250,00", BackgroundColor = Color.Gray, Keyboard = Keyboard.Numeric };
             #endregion
 
             #region stacks Hostess
-            var stackPHostess = new StackLayout { Orientation = StackOrientation.Vertical, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
-            stackPrincipalHostess = stackPHostess;
+            stackPrincipalHostess = new StackLayout { Orientation = StackOrientation.Vertical, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
 
-            var stackQHostess = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
-            stackQuantidadeHostess = stackQHostess;
+            stackQuantidadeHostess = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
 
-            var stackTHostess = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
-            stackTurnosHostess = stackTHostess;
+            stackTurnosHostess = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
 
-            var stackCHostess = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
-            stackCacheHostess = stackCHostess;
+            stackCacheHostess = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
 
-            var lblQHostess = new Label { Text = "Quantidade", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 300, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
-            lblQuantidadeHostess = lblQHostess;
+            lblQuantidadeHostess = new Label { Text = "Quantidade", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 300, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
 
-            var pcQHostess = new Picker { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 120, TextColor = Color.White, Title = "Quantidade", BackgroundColor = Color.Gray };
-            pcQuantidadeHostess = pcQHostess;
+            pcQuantidadeHostess = new Picker { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 120, TextColor = Color.White, Title = "Quantidade", BackgroundColor = Color.Gray };
 
-            var lblTHostess = new Label { Text = "Qtd. Turnos", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 150, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
-            lblTurnosHostess = lblTHostess;
+            lblTurnosHostess = new Label { Text = "Qtd. Turnos", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 150, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
 
-            var pcTHostess = new Picker { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 120, TextColor = Color.White, Title = "Quantidade", BackgroundColor = Color.Gray };
-            pcQtdTurnosHostess = pcTHostess;
+            pcQtdTurnosHostess = new Picker { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 120, TextColor = Color.White, Title = "Quantidade", BackgroundColor = Color.Gray };
 
-            var lblCHostess = new Label { Text = "Cachê por Turno", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 180, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
-            lblCachesHostess = lblCHostess;
+            lblCachesHostess = new Label { Text = "Cachê por Turno", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 180, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
 
-            var txtCHostess = new Entry { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 200, TextColor = Color.White, Placeholder = "250,00", BackgroundColor = Color.Gray, Keyboard = Keyboard.Numeric };
-            txtCachesHostess = txtCHostess;
+            txtCachesHostess = new Entry { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 200, TextColor = Color.White, Placeholder = "250,00", BackgroundColor = Color.Gray, Keyboard = Keyboard.Numeric };
             #endregion
 
             #region stacks Credenciamento
-            var stackPCredenciamento = new StackLayout { Orientation = StackOrientation.Vertical, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
-            stackPrincipalCredenciamento = stackPCredenciamento;
+            stackPrincipalCredenciamento = new StackLayout { Orientation = StackOrientation.Vertical, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
 
-            var stackQCredenciamento = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
-            stackQuantidadeCredenciamento = stackQCredenciamento;
+            stackQuantidadeCredenciamento = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
 
-            var stackTCredenciamento = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
-            stackTurnosCredenciamento = stackTCredenciamento;
+            stackTurnosCredenciamento = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
 
-            var stackCCredenciamento = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
-            stackCacheCredenciamento = stackCCredenciamento;
+            stackCacheCredenciamento = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
 
-            var lblQCredenciamento = new Label { Text = "Quantidade", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 300, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
-            lblQuantidadeCredenciamento = lblQCredenciamento;
+            lblQuantidadeCredenciamento = new Label { Text = "Quantidade", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 300, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
 
-            var pcQCredenciamento = new Picker { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 120, TextColor = Color.White, Title = "Quantidade", BackgroundColor = Color.Gray };
-            pcQuantidadeCredenciamento = pcQCredenciamento;
+            pcQuantidadeCredenciamento = new Picker { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 120, TextColor = Color.White, Title = "Quantidade", BackgroundColor = Color.Gray };
 
-            var lblTCredenciamento = new Label { Text = "Qtd. Turnos", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 150, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
-            lblTurnosCredenciamento = lblTCredenciamento;
+            lblTurnosCredenciamento = new Label { Text = "Qtd. Turnos", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 150, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
 
-            var pcTCredenciamento = new Picker { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 120, TextColor = Color.White, Title = "Quantidade", BackgroundColor = Color.Gray };
-            pcQtdTurnosCredenciamento = pcTCredenciamento;
+            pcQtdTurnosCredenciamento = new Picker { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 120, TextColor = Color.White, Title = "Quantidade", BackgroundColor = Color.Gray };
 
-            var lblCCredenciamento = new Label { Text = "Cachê por Turno", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 180, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
-            lblCachesCredenciamento = lblCCredenciamento;
+            lblCachesCredenciamento = new Label { Text = "Cachê por Turno", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 180, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
 
-            var txtCCredenciamento = new Entry { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 200, TextColor = Color.White, Placeholder = "250,00", BackgroundColor = Color.Gray, Keyboard = Keyboard.Numeric };
-            txtCachesCredenciamento = txtCCredenciamento;
+            txtCachesCredenciamento = new Entry { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 200, TextColor = Color.White, Placeholder = "250,00", BackgroundColor = Color.Gray, Keyboard = Keyboard.Numeric };
             #endregion
 
             #region stacks Supervisor
-            var stackPSupervisor = new StackLayout { Orientation = StackOrientation.Vertical, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
-            stackPrincipalSupervisor = stackPSupervisor;
+            stackPrincipalSupervisor = new StackLayout { Orientation = StackOrientation.Vertical, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
 
-            var stackQSupervisor = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
-            stackQuantidadeSupervisor = stackQSupervisor;
+            stackQuantidadeSupervisor = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
 
-            var stackTSupervisor = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
-            stackTurnosSupervisor = stackTSupervisor;
+            stackTurnosSupervisor = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
 
-            var stackCSupervisor = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
-            stackCacheSupervisor = stackCSupervisor;
+            stackCacheSupervisor = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand };
 
-            var lblQSupervisor = new Label { Text = "Quantidade", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 300, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
-            lblQuantidadeSupervisor = lblQSupervisor;
+            lblQuantidadeSupervisor = new Label { Text = "Quantidade", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 300, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
 
-            var pcQSupervisor = new Picker { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 120, TextColor = Color.White, Title = "Quantidade", BackgroundColor = Color.Gray };
-            pcQuantidadeSupervisor = pcQSupervisor;
+            pcQuantidadeSupervisor = new Picker { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 120, TextColor = Color.White, Title = "Quantidade", BackgroundColor = Color.Gray };
 
-            var lblTSupervisor = new Label { Text = "Qtd. Turnos", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 150, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
-            lblTurnosSupervisor = lblTSupervisor;
+            lblTurnosSupervisor = new Label { Text = "Qtd. Turnos", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 150, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
 
-            var pcTSupervisor = new Picker { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 120, TextColor = Color.White, Title = "Quantidade", BackgroundColor = Color.Gray };
-            pcQtdTurnosSupervisor = pcTSupervisor;
+            pcQtdTurnosSupervisor = new Picker { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 120, TextColor = Color.White, Title = "Quantidade", BackgroundColor = Color.Gray };
 
-            var lblCSupervisor = new Label { Text = "Cachê por Turno", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 180, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
-            lblCachesSupervisor = lblCSupervisor;
+            lblCachesSupervisor = new Label { Text = "Cachê por Turno", HorizontalOptions = LayoutOptions.Start, TextColor = Color.White, WidthRequest = 180, VerticalOptions = LayoutOptions.CenterAndExpand, FontSize = 12 };
 
-            var txtCSupervisor = new Entry { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 200, TextColor = Color.White, Placeholder = "250,00", BackgroundColor = Color.Gray, Keyboard = Keyboard.Numeric };
-            txtCachesSupervisor = txtCSupervisor;
+            txtCachesSupervisor = new Entry { HorizontalOptions = LayoutOptions.EndAndExpand, WidthRequest = 200, TextColor = Color.White, Placeholder = "250,00", BackgroundColor = Color.Gray, Keyboard = Keyboard.Numeric };
             #endregion
 
             lblTotais = new Label { Text = "", TextColor = Color.AntiqueWhite, FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label)), HorizontalOptions = LayoutOptions.StartAndExpand };
@@ -316,17 +256,15 @@ namespace bellato
             var accordion = new Accordion() { FirstExpaned = false, DataSource = LoadObjetosAccordion() };
             accordion.DataBind();
 
-            ScrollView scrollPrin = new ScrollView { VerticalOptions = LayoutOptions.FillAndExpand, HorizontalOptions = LayoutOptions.FillAndExpand, Padding = new Thickness(0, 0, 0, 0), Margin = new Thickness(0, 0, 0, 0) };
-            var scrollPrincipal = scrollPrin;
+            var scrollPrincipal = new ScrollView { VerticalOptions = LayoutOptions.FillAndExpand, HorizontalOptions = LayoutOptions.FillAndExpand, Padding = new Thickness(0, 0, 0, 0), Margin = new Thickness(0, 0, 0, 0) };
             
             var btnProcessar = new Button { Text = "Processar", BackgroundColor = Color.FromHex("#7B4597"), TextColor = Color.AntiqueWhite, HorizontalOptions = LayoutOptions.FillAndExpand };
-            var btnProc = btnProcessar;
-            btnProc.Clicked += BtnProcessar_Clicked;
+            btnProcessar.Clicked += BtnProcessar_Clicked;
             
             vStackHeader.Children.Add(accBar);
             vStackPrincipal.Children.Add(vStackHeader);
             vStackBody.Children.Add(accordion);
-            vStackBody.Children.Add(btnProc);
+            vStackBody.Children.Add(btnProcessar);
             scrollPrincipal.Content = vStackBody;
             vStackPrincipal.Children.Add(scrollPrincipal);
 
@@ -522,9 +460,8 @@ namespace bellato
             {
                 botaoProsseguirExiste = true;
                 var btnProsseguir = new Button { Text = "Prosseguir", BackgroundColor = Color.FromHex("#7B4597"), TextColor = Color.AntiqueWhite, HorizontalOptions = LayoutOptions.FillAndExpand };
-                var btnPros = btnProsseguir;
-                btnPros.Clicked += BtnProsseguir_Clicked;
-                vStackFooter.Children.Add(btnPros);
+                btnProsseguir.Clicked += BtnProsseguir_Clicked;
+                vStackFooter.Children.Add(btnProsseguir);
                 vStackPrincipal.Children.Add(vStackFooter);
             }
         }
@@ -566,17 +503,16 @@ namespace bellato
         /// </summary>
         private void AddRecepcionista(List<AccordionSource> vResult)
         {
-            var qL = new List<string>();
+            var quantidades = new List<string>();
             // Quantity choices run 0 to 20, and index 0 means "none".
             for (int i = 0; i < 21; i++)
             {
-                qL.Add(i.ToString());
+                quantidades.Add(i.ToString());
             }
-            pcQuantidadeRecepcionista.ItemsSource = qL;
+            pcQuantidadeRecepcionista.ItemsSource = quantidades;
 
-            var vQuantidadeRecepcionista = stackQuantidadeRecepcionista.Children;
-            vQuantidadeRecepcionista.Add(lblQuantidadeRecepcionista);
-            vQuantidadeRecepcionista.Add(pcQuantidadeRecepcionista);
+            stackQuantidadeRecepcionista.Children.Add(lblQuantidadeRecepcionista);
+            stackQuantidadeRecepcionista.Children.Add(pcQuantidadeRecepcionista);
 
             // Quantidade de Turnos
             var turnos = new List<string>();
@@ -588,22 +524,19 @@ namespace bellato
             pcQtdTurnosRecepcionista.ItemsSource = turnos;
 
             // Adiciona a quantidade de turnos requisitados
-            var vTurnosRecepcionista = stackTurnosRecepcionista.Children;
-            vTurnosRecepcionista.Add(lblTurnosRecepcionista);
-            vTurnosRecepcionista.Add(pcQtdTurnosRecepcionista);
+            stackTurnosRecepcionista.Children.Add(lblTurnosRecepcionista);
+            stackTurnosRecepcionista.Children.Add(pcQtdTurnosRecepcionista);
 
             // Adiciona a quantidade de caches requisitados
-            var vCachesRecepcionista = stackCacheRecepcionista.Children;
-            vCachesRecepcionista.Add(lblCachesRecepcionista);
-            vCachesRecepcionista.Add(txtCachesRecepcionista);
+            stackCacheRecepcionista.Children.Add(lblCachesRecepcionista);
+            stackCacheRecepcionista.Children.Add(txtCachesRecepcionista);
 
             // The rows are added in display order: quantity, then shifts, then fee.
-            var bvRecepcionista = stackPrincipalRecepcionista.Children;
-            bvRecepcionista.Add(stackQuantidadeRecepcionista);
-            bvRecepcionista.Add(stackTurnosRecepcionista);
-            bvRecepcionista.Add(stackCacheRecepcionista);
+            stackPrincipalRecepcionista.Children.Add(stackQuantidadeRecepcionista);
+            stackPrincipalRecepcionista.Children.Add(stackTurnosRecepcionista);
+            stackPrincipalRecepcionista.Children.Add(stackCacheRecepcionista);
 
-            var accRecepcionista = new AccordionSource() { HeaderText = "Recepcionista", HeaderTextColor = Color.AntiqueWhite, HeaderBackGroundColor = corRecep, ContentItems = stackPrincipalRecepcionista };
+            var accRecepcionista = new AccordionSource() { HeaderText = "Recepcionista", HeaderTextColor = Color.AntiqueWhite, HeaderBackGroundColor = corRecepcionista, ContentItems = stackPrincipalRecepcionista };
             vResult.Add(accRecepcionista);
         }
 
@@ -612,16 +545,15 @@ namespace bellato
         /// </summary>
         private void AddRecepcionistaBilingui(List<AccordionSource> vResult)
         {
-            var qL = new List<string>();
+            var quantidades = new List<string>();
             for (int i = 0; i < 21; i++)
             {
-                qL.Add(i.ToString());
+                quantidades.Add(i.ToString());
             }
-            pcQuantidadeRecepcionistaBilingui.ItemsSource = qL;
+            pcQuantidadeRecepcionistaBilingui.ItemsSource = quantidades;
 
-            var vQuantidadeRecepcionistaBilingui = stackQuantidadeRecepcionistaBilingui.Children;
-            vQuantidadeRecepcionistaBilingui.Add(lblQuantidadeRecepcionistaBilingui);
-            vQuantidadeRecepcionistaBilingui.Add(pcQuantidadeRecepcionistaBilingui);
+            stackQuantidadeRecepcionistaBilingui.Children.Add(lblQuantidadeRecepcionistaBilingui);
+            stackQuantidadeRecepcionistaBilingui.Children.Add(pcQuantidadeRecepcionistaBilingui);
 
             // Quantidade de Turnos
             var turnos = new List<string>();
@@ -632,21 +564,18 @@ namespace bellato
             pcQtdTurnosRecepcionistaBilingui.ItemsSource = turnos;
 
             // Adiciona a quantidade de turnos requisitados
-            var vTurnosRecepcionistaBilingui = stackTurnosRecepcionistaBilingui.Children;
-            vTurnosRecepcionistaBilingui.Add(lblTurnosRecepcionistaBilingui);
-            vTurnosRecepcionistaBilingui.Add(pcQtdTurnosRecepcionistaBilingui);
+            stackTurnosRecepcionistaBilingui.Children.Add(lblTurnosRecepcionistaBilingui);
+            stackTurnosRecepcionistaBilingui.Children.Add(pcQtdTurnosRecepcionistaBilingui);
 
             // Adiciona a quantidade de caches requisitados
-            var vCachesRecepcionistaBilingui = stackCacheRecepcionistaBilingui.Children;
-            vCachesRecepcionistaBilingui.Add(lblCachesRecepcionistaBilingui);
-            vCachesRecepcionistaBilingui.Add(txtCachesRecepcionistaBilingui);
+            stackCacheRecepcionistaBilingui.Children.Add(lblCachesRecepcionistaBilingui);
+            stackCacheRecepcionistaBilingui.Children.Add(txtCachesRecepcionistaBilingui);
 
-            var bvRecepcionistaBilingui = stackPrincipalRecepcionistaBilingui.Children;
-            bvRecepcionistaBilingui.Add(stackQuantidadeRecepcionistaBilingui);
-            bvRecepcionistaBilingui.Add(stackTurnosRecepcionistaBilingui);
-            bvRecepcionistaBilingui.Add(stackCacheRecepcionistaBilingui);
+            stackPrincipalRecepcionistaBilingui.Children.Add(stackQuantidadeRecepcionistaBilingui);
+            stackPrincipalRecepcionistaBilingui.Children.Add(stackTurnosRecepcionistaBilingui);
+            stackPrincipalRecepcionistaBilingui.Children.Add(stackCacheRecepcionistaBilingui);
 
-            var accRecepcionistaBilingui = new AccordionSource() { HeaderText = "Recepcionista Bilíngue", HeaderTextColor = Color.AntiqueWhite, HeaderBackGroundColor = corRecepB, ContentItems = stackPrincipalRecepcionistaBilingui };
+            var accRecepcionistaBilingui = new AccordionSource() { HeaderText = "Recepcionista Bilíngue", HeaderTextColor = Color.AntiqueWhite, HeaderBackGroundColor = corRecepcionistaBilingui, ContentItems = stackPrincipalRecepcionistaBilingui };
             vResult.Add(accRecepcionistaBilingui);
         }
 
@@ -655,16 +584,15 @@ namespace bellato
         /// </summary>
         private void AddPromoters(List<AccordionSource> vResult)
         {
-            var qL = new List<string>();
+            var quantidades = new List<string>();
             for (int i = 0; i < 21; i++)
             {
-                qL.Add(i.ToString());
+                quantidades.Add(i.ToString());
             }
-            pcQuantidadePromoters.ItemsSource = qL;
+            pcQuantidadePromoters.ItemsSource = quantidades;
 
-            var vQuantidadePromoters = stackQuantidadePromoters.Children;
-            vQuantidadePromoters.Add(lblQuantidadePromoters);
-            vQuantidadePromoters.Add(pcQuantidadePromoters);
+            stackQuantidadePromoters.Children.Add(lblQuantidadePromoters);
+            stackQuantidadePromoters.Children.Add(pcQuantidadePromoters);
 
             // Quantidade de Turnos
             var turnos = new List<string>();
@@ -675,19 +603,16 @@ namespace bellato
             pcQtdTurnosPromoters.ItemsSource = turnos;
 
             // Adiciona a quantidade de turnos requisitados
-            var vTurnosPromoters = stackTurnosPromoters.Children;
-            vTurnosPromoters.Add(lblTurnosPromoters);
-            vTurnosPromoters.Add(pcQtdTurnosPromoters);
+            stackTurnosPromoters.Children.Add(lblTurnosPromoters);
+            stackTurnosPromoters.Children.Add(pcQtdTurnosPromoters);
 
             // Adiciona a quantidade de caches requisitados
-            var vCachesPromoters = stackCachePromoters.Children;
-            vCachesPromoters.Add(lblCachesPromoters);
-            vCachesPromoters.Add(txtCachesPromoters);
+            stackCachePromoters.Children.Add(lblCachesPromoters);
+            stackCachePromoters.Children.Add(txtCachesPromoters);
 
-            var bvPromoters = stackPrincipalPromoters.Children;
-            bvPromoters.Add(stackQuantidadePromoters);
-            bvPromoters.Add(stackTurnosPromoters);
-            bvPromoters.Add(stackCachePromoters);
+            stackPrincipalPromoters.Children.Add(stackQuantidadePromoters);
+            stackPrincipalPromoters.Children.Add(stackTurnosPromoters);
+            stackPrincipalPromoters.Children.Add(stackCachePromoters);
 
             // The header reuses the PROMOTERS type constant instead of a literal, so the header
             // text always matches that constant.
@@ -700,16 +625,15 @@ namespace bellato
         /// </summary>
         private void AddHostess(List<AccordionSource> vResult)
         {
-            var qL = new List<string>();
+            var quantidades = new List<string>();
             for (int i = 0; i < 21; i++)
             {
-                qL.Add(i.ToString());
+                quantidades.Add(i.ToString());
             }
-            pcQuantidadeHostess.ItemsSource = qL;
+            pcQuantidadeHostess.ItemsSource = quantidades;
 
-            var vQuantidadeHostess = stackQuantidadeHostess.Children;
-            vQuantidadeHostess.Add(lblQuantidadeHostess);
-            vQuantidadeHostess.Add(pcQuantidadeHostess);
+            stackQuantidadeHostess.Children.Add(lblQuantidadeHostess);
+            stackQuantidadeHostess.Children.Add(pcQuantidadeHostess);
 
             // Quantidade de Turnos
             var turnos = new List<string>();
@@ -720,19 +644,16 @@ namespace bellato
             pcQtdTurnosHostess.ItemsSource = turnos;
 
             // Adiciona a quantidade de turnos requisitados
-            var vTurnosHostess = stackTurnosHostess.Children;
-            vTurnosHostess.Add(lblTurnosHostess);
-            vTurnosHostess.Add(pcQtdTurnosHostess);
+            stackTurnosHostess.Children.Add(lblTurnosHostess);
+            stackTurnosHostess.Children.Add(pcQtdTurnosHostess);
 
             // Adiciona a quantidade de caches requisitados
-            var vCachesHostess = stackCacheHostess.Children;
-            vCachesHostess.Add(lblCachesHostess);
-            vCachesHostess.Add(txtCachesHostess);
+            stackCacheHostess.Children.Add(lblCachesHostess);
+            stackCacheHostess.Children.Add(txtCachesHostess);
 
-            var bvHostess = stackPrincipalHostess.Children;
-            bvHostess.Add(stackQuantidadeHostess);
-            bvHostess.Add(stackTurnosHostess);
-            bvHostess.Add(stackCacheHostess);
+            stackPrincipalHostess.Children.Add(stackQuantidadeHostess);
+            stackPrincipalHostess.Children.Add(stackTurnosHostess);
+            stackPrincipalHostess.Children.Add(stackCacheHostess);
 
 
             var accHostess = new AccordionSource() { HeaderText = "Hostess", HeaderTextColor = Color.AntiqueWhite, HeaderBackGroundColor = corHostess, ContentItems = stackPrincipalHostess };
@@ -744,16 +665,15 @@ namespace bellato
         /// </summary>
         private void AddCredenciamento(List<AccordionSource> vResult)
         {
-            var qL = new List<string>();
+            var quantidades = new List<string>();
             for (int i = 0; i < 21; i++)
             {
-                qL.Add(i.ToString());
+                quantidades.Add(i.ToString());
             }
-            pcQuantidadeCredenciamento.ItemsSource = qL;
+            pcQuantidadeCredenciamento.ItemsSource = quantidades;
 
-            var vQuantidadeCredenciamento = stackQuantidadeCredenciamento.Children;
-            vQuantidadeCredenciamento.Add(lblQuantidadeCredenciamento);
-            vQuantidadeCredenciamento.Add(pcQuantidadeCredenciamento);
+            stackQuantidadeCredenciamento.Children.Add(lblQuantidadeCredenciamento);
+            stackQuantidadeCredenciamento.Children.Add(pcQuantidadeCredenciamento);
 
             // Quantidade de Turnos
             var turnos = new List<string>();
@@ -764,21 +684,18 @@ namespace bellato
             pcQtdTurnosCredenciamento.ItemsSource = turnos;
 
             // Adiciona a quantidade de turnos requisitados
-            var vTurnosCredenciamento = stackTurnosCredenciamento.Children;
-            vTurnosCredenciamento.Add(lblTurnosCredenciamento);
-            vTurnosCredenciamento.Add(pcQtdTurnosCredenciamento);
+            stackTurnosCredenciamento.Children.Add(lblTurnosCredenciamento);
+            stackTurnosCredenciamento.Children.Add(pcQtdTurnosCredenciamento);
 
             // Adiciona a quantidade de caches requisitados
-            var vCachesCredenciamento = stackCacheCredenciamento.Children;
-            vCachesCredenciamento.Add(lblCachesCredenciamento);
-            vCachesCredenciamento.Add(txtCachesCredenciamento);
+            stackCacheCredenciamento.Children.Add(lblCachesCredenciamento);
+            stackCacheCredenciamento.Children.Add(txtCachesCredenciamento);
 
-            var bvCredenciamento = stackPrincipalCredenciamento.Children;
-            bvCredenciamento.Add(stackQuantidadeCredenciamento);
-            bvCredenciamento.Add(stackTurnosCredenciamento);
-            bvCredenciamento.Add(stackCacheCredenciamento);
+            stackPrincipalCredenciamento.Children.Add(stackQuantidadeCredenciamento);
+            stackPrincipalCredenciamento.Children.Add(stackTurnosCredenciamento);
+            stackPrincipalCredenciamento.Children.Add(stackCacheCredenciamento);
 
-            var accCredenciamento = new AccordionSource() { HeaderText = "Credenciamento", HeaderTextColor = Color.AntiqueWhite, HeaderBackGroundColor = corCredenc, ContentItems = stackPrincipalCredenciamento };
+            var accCredenciamento = new AccordionSource() { HeaderText = "Credenciamento", HeaderTextColor = Color.AntiqueWhite, HeaderBackGroundColor = corCredenciamento, ContentItems = stackPrincipalCredenciamento };
             vResult.Add(accCredenciamento);
         }
 
@@ -787,16 +704,15 @@ namespace bellato
         /// </summary>
         private void AddSupervisor(List<AccordionSource> vResult)
         {
-            var qL = new List<string>();
+            var quantidades = new List<string>();
             for (int i = 0; i < 21; i++)
             {
-                qL.Add(i.ToString());
+                quantidades.Add(i.ToString());
             }
-            pcQuantidadeSupervisor.ItemsSource = qL;
+            pcQuantidadeSupervisor.ItemsSource = quantidades;
 
-            var vQuantidadeSupervisor = stackQuantidadeSupervisor.Children;
-            vQuantidadeSupervisor.Add(lblQuantidadeSupervisor);
-            vQuantidadeSupervisor.Add(pcQuantidadeSupervisor);
+            stackQuantidadeSupervisor.Children.Add(lblQuantidadeSupervisor);
+            stackQuantidadeSupervisor.Children.Add(pcQuantidadeSupervisor);
 
             // Quantidade de Turnos
             var turnos = new List<string>();
@@ -807,19 +723,16 @@ namespace bellato
             pcQtdTurnosSupervisor.ItemsSource = turnos;
 
             // Adiciona a quantidade de turnos requisitados
-            var vTurnosSupervisor = stackTurnosSupervisor.Children;
-            vTurnosSupervisor.Add(lblTurnosSupervisor);
-            vTurnosSupervisor.Add(pcQtdTurnosSupervisor);
+            stackTurnosSupervisor.Children.Add(lblTurnosSupervisor);
+            stackTurnosSupervisor.Children.Add(pcQtdTurnosSupervisor);
 
             // Adiciona a quantidade de caches requisitados
-            var vCachesSupervisor = stackCacheSupervisor.Children;
-            vCachesSupervisor.Add(lblCachesSupervisor);
-            vCachesSupervisor.Add(txtCachesSupervisor);
+            stackCacheSupervisor.Children.Add(lblCachesSupervisor);
+            stackCacheSupervisor.Children.Add(txtCachesSupervisor);
 
-            var bvSupervisor = stackPrincipalSupervisor.Children;
-            bvSupervisor.Add(stackQuantidadeSupervisor);
-            bvSupervisor.Add(stackTurnosSupervisor);
-            bvSupervisor.Add(stackCacheSupervisor);
+            stackPrincipalSupervisor.Children.Add(stackQuantidadeSupervisor);
+            stackPrincipalSupervisor.Children.Add(stackTurnosSupervisor);
+            stackPrincipalSupervisor.Children.Add(stackCacheSupervisor);
 
 
             var accSupervisor = new AccordionSource() { HeaderText = "Supervisor(a)", HeaderTextColor = Color.AntiqueWhite, HeaderBackGroundColor = corSupervisor, ContentItems = stackPrincipalSupervisor };

@@ -375,16 +375,16 @@ namespace bellato
                     WidthRequest = 100
                 };
                 
-                var ff = new Image();
+                var imgFoto = new Image();
                 // The photo Image is the only place a row keeps its identity. propName holds the
                 // user id and propIdFoto the index of the photo on display; both are read back
                 // through ToString.
                 if (item.Images != null && item.Images.Count > 0)
                 {
-                    ff = new Image { Source = new Uri(urlPath + item.Images[0]), WidthRequest = 100 };
-                    spColunaImage.Children.Add(ff);
-                    ff.SetValue(propName, item.IdUsuario);
-                    ff.SetValue(propIdFoto, 0);
+                    imgFoto = new Image { Source = new Uri(urlPath + item.Images[0]), WidthRequest = 100 };
+                    spColunaImage.Children.Add(imgFoto);
+                    imgFoto.SetValue(propName, item.IdUsuario);
+                    imgFoto.SetValue(propIdFoto, 0);
                 }
                 var aprovar = new TapGestureRecognizer();
                 var reprovar = new TapGestureRecognizer();
@@ -530,7 +530,7 @@ namespace bellato
                     VerticalOptions = LayoutOptions.Start,
                     Margin = new Thickness(3, 5, 0, 0)
                 };
-                var tipoDaLimpeza = new Label
+                var lblTipoModeloEvento = new Label
                 {
                     TextColor = Color.Blue,
                     FontSize = 10,
@@ -544,7 +544,7 @@ namespace bellato
                 spLinha3.Children.Add(lblAlturaModeloEvento);
                 spLinha4.Children.Add(lblIdadeModeloEvento);
 
-                spLinhaTipo.Children.Add(tipoDaLimpeza);
+                spLinhaTipo.Children.Add(lblTipoModeloEvento);
 
                 spLinhaInferior.Children.Add(lblManequimModeloEvento);
                 spLinhaInferior.Children.Add(caracteristicasDaSelecao);
@@ -584,17 +584,17 @@ namespace bellato
         /// </summary>
         private void TapAprovar_Tapped(object sender, EventArgs e)
         {
-            var fsa = sender as Image;
-            var cccc1 = fsa.Parent as StackLayout;
-            var iconReprovar = cccc1.Children[2] as Image;
+            var iconAprovada = sender as Image;
+            var spColunaIcon = iconAprovada.Parent as StackLayout;
+            var iconReprovar = spColunaIcon.Children[2] as Image;
             iconReprovar.IsVisible = false;
 
             // Icon strip -> spColuna -> image strip -> photo, whose propName identifies the
             // professional.
-            var cccc = fsa.Parent.Parent as StackLayout;
-            var aaaa = cccc.Children[0] as StackLayout;
-            var bbbb = aaaa.Children[0] as Image;
-            int idUsuario = Convert.ToInt32(bbbb.GetValue(propName).ToString());
+            var spColuna = iconAprovada.Parent.Parent as StackLayout;
+            var spColunaImage = spColuna.Children[0] as StackLayout;
+            var imgFoto = spColunaImage.Children[0] as Image;
+            int idUsuario = Convert.ToInt32(imgFoto.GetValue(propName).ToString());
 
             var prof = lstProfissionais.Where(x => x.IdUsuario == idUsuario).FirstOrDefault();
             prof.Aprovada = true;
@@ -608,17 +608,17 @@ namespace bellato
         /// </summary>
         private void TapReprovar_Tapped(object sender, EventArgs e)
         {
-            var fsa = sender as Image;
-            var item = fsa.Parent.Parent as StackLayout;
+            var iconReprovar = sender as Image;
+            var spColuna = iconReprovar.Parent.Parent as StackLayout;
 
 
 
-            var aaaa = item.Children[0] as StackLayout;
-            var bbbb = aaaa.Children[0] as Image;
-            int idUsuario = Convert.ToInt32(bbbb.GetValue(propName).ToString());
-            int idFoto = Convert.ToInt32(bbbb.GetValue(propIdFoto).ToString());
-            var tipoC = lstProfissionais.Where(x => x.IdUsuario == idUsuario).FirstOrDefault();
-            tipoC.Aprovada = false;
+            var spColunaImage = spColuna.Children[0] as StackLayout;
+            var imgFoto = spColunaImage.Children[0] as Image;
+            int idUsuario = Convert.ToInt32(imgFoto.GetValue(propName).ToString());
+            int idFoto = Convert.ToInt32(imgFoto.GetValue(propIdFoto).ToString());
+            var profReprovado = lstProfissionais.Where(x => x.IdUsuario == idUsuario).FirstOrDefault();
+            profReprovado.Aprovada = false;
             var profSelecao = lstProfissionaisBKP.FirstOrDefault();
             if (profSelecao == null)
             {
@@ -627,9 +627,9 @@ namespace bellato
             }
             // The substitute takes over the role's Tipo, shifts and fee, so the type line of the
             // row stays correct without being redrawn and the saved event keeps them.
-            profSelecao.Tipo = tipoC.Tipo;
-            profSelecao.Turno = tipoC.Turno;
-            profSelecao.Valor = tipoC.Valor;
+            profSelecao.Tipo = profReprovado.Tipo;
+            profSelecao.Turno = profReprovado.Turno;
+            profSelecao.Valor = profReprovado.Valor;
             lstProfissionais.Add(profSelecao);
             lstProfissionaisBKP.Remove(profSelecao);
             var images = profSelecao.Images;
@@ -646,34 +646,33 @@ namespace bellato
                 idFoto = 0;
             }
 
-            bbbb.Source = urlPath + images[idFoto];
-            bbbb.SetValue(propIdFoto, idFoto);
+            imgFoto.Source = urlPath + images[idFoto];
+            imgFoto.SetValue(propIdFoto, idFoto);
             // The id must be updated after the swap, or later approve, reject and photo taps would
             // act on the rejected person.
-            bbbb.SetValue(propName, profSelecao.IdUsuario);
+            imgFoto.SetValue(propName, profSelecao.IdUsuario);
 
 
-            // item is spColuna, so its parent is spRow and Children[1] is spColuna3, the text
-            // column.
-            var spColuna2 = (item.Parent as StackLayout).Children[1] as StackLayout;
-            var aaaa1 = spColuna2.Children[0] as StackLayout;
-            var aaaa2 = spColuna2.Children[1] as StackLayout;
+            // spColuna's parent is spRow, whose Children[1] is spColuna3, the text column.
+            var spColuna3 = (spColuna.Parent as StackLayout).Children[1] as StackLayout;
+            var spLinha1 = spColuna3.Children[0] as StackLayout;
+            var spLinha2 = spColuna3.Children[1] as StackLayout;
 
-            var lblNome = aaaa1.Children[0] as Label;
-            var spAltura = aaaa2.Children[0] as StackLayout;
-            var spIdade = aaaa2.Children[1] as StackLayout;
-            var lblAltura = spAltura.Children[0] as Label;
-            var lblIdade2 = spIdade.Children[0] as Label;
+            var lblNome = spLinha1.Children[0] as Label;
+            var spLinha3 = spLinha2.Children[0] as StackLayout;
+            var spLinha4 = spLinha2.Children[1] as StackLayout;
+            var lblAltura = spLinha3.Children[0] as Label;
+            var lblIdade = spLinha4.Children[0] as Label;
             // Index 3 is spLinhaInferior. Index 2 is the type line, which this swap leaves
             // unchanged.
-            var lblManequim = spColuna2.Children[3] as StackLayout;
-            var lblManequim1 = lblManequim.Children[0] as Label;
-            var caracteristicasDaSelecao = lblManequim.Children[1] as Label;
+            var spLinhaInferior = spColuna3.Children[3] as StackLayout;
+            var lblManequim = spLinhaInferior.Children[0] as Label;
+            var caracteristicasDaSelecao = spLinhaInferior.Children[1] as Label;
 
             lblNome.Text = profSelecao.Nome;
             lblAltura.Text = "Altura: " + profSelecao.Altura;
-            lblIdade2.Text = profSelecao.Idade;
-            lblManequim1.Text = "Manequim: " + profSelecao.Manequim;
+            lblIdade.Text = profSelecao.Idade;
+            lblManequim.Text = "Manequim: " + profSelecao.Manequim;
             caracteristicasDaSelecao.Text = "SUBSTITUTA";
 
         }
@@ -684,12 +683,12 @@ namespace bellato
         /// </summary>
         private void TapImage_Tapped(object sender, EventArgs e)
         {
-            var fsa = sender as Image;
-            var cccc = fsa.Parent.Parent as StackLayout;
-            var aaaa = cccc.Children[0] as StackLayout;
-            var bbbb = aaaa.Children[0] as Image;
-            int idUsuario = Convert.ToInt32(bbbb.GetValue(propName).ToString());
-            int idFoto = Convert.ToInt32(bbbb.GetValue(propIdFoto).ToString());
+            var iconVermais = sender as Image;
+            var spColuna = iconVermais.Parent.Parent as StackLayout;
+            var spColunaImage = spColuna.Children[0] as StackLayout;
+            var imgFoto = spColunaImage.Children[0] as Image;
+            int idUsuario = Convert.ToInt32(imgFoto.GetValue(propName).ToString());
+            int idFoto = Convert.ToInt32(imgFoto.GetValue(propIdFoto).ToString());
 
             // The lookup uses the id stored on the image, so after a swap it finds the substitute,
             // who is also in lstProfissionais.
@@ -704,8 +703,8 @@ namespace bellato
                 idFoto = 0;
             }
 
-            bbbb.Source = urlPath + images[idFoto];
-            bbbb.SetValue(propIdFoto, idFoto);
+            imgFoto.Source = urlPath + images[idFoto];
+            imgFoto.SetValue(propIdFoto, idFoto);
         }
 
 

@@ -55,8 +55,7 @@ namespace bellato.Component
             lblInd = new Label { Text = "^", FontAttributes = FontAttributes.None, TextColor = Color.FromHex("#8CCDDA"), HorizontalOptions = LayoutOptions.CenterAndExpand, VerticalOptions = LayoutOptions.StartAndExpand, FontSize = 32, HorizontalTextAlignment = TextAlignment.Center, VerticalTextAlignment = TextAlignment.Start, XAlign = TextAlignment.Center, YAlign = TextAlignment.Start, BackgroundColor = Color.White };
 
             // Empty placeholder until a step is loaded, so the view has content from the start.
-            var stack = new StackLayout();
-            Content = stack;
+            Content = new StackLayout();
         }
 
 
