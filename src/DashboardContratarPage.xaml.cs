@@ -5,6 +5,7 @@ using Rg.Plugins.Popup.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -253,7 +254,7 @@ namespace bellato
                 // The menu appears only when at least one term has TipoTermo equal to "1". The
                 // null checks here repeat the checks above, because usuario is already
                 // dereferenced at the if before this line.
-                MontarMenus((usuario != null && usuario.Termos != null && usuario.Termos.Where(x => x.TipoTermo == "1").Count() > 0) ? true : false);
+                MontarMenus(usuario != null && usuario.Termos != null && usuario.Termos.Where(x => x.TipoTermo == "1").Count() > 0);
             }
 
             // A first visit opens the profile modal straight away. LoadHelp then runs from
@@ -284,8 +285,8 @@ namespace bellato
                     Notes = _message
                 });
 
-                BasicPopup buy = new BasicPopup(_message);
-                await Navigation.PushPopupAsync(buy);
+                BasicPopup popup = new BasicPopup(_message);
+                await Navigation.PushPopupAsync(popup);
             }
         }
         /// <summary>
@@ -310,8 +311,8 @@ namespace bellato
             stPrincipalV.Children.Add(stFotoH);
             stPrincipalV.Children.Add(stDadosV);
 
-            Label labelMedici = new Label() { Text = "Contratante", TextColor = Color.Black, FontAttributes = FontAttributes.Bold, FontSize = 20, HeightRequest = 25 };
-            stMedidaTituloH.Children.Add(labelMedici);
+            Label lblContratante = new Label() { Text = "Contratante", TextColor = Color.Black, FontAttributes = FontAttributes.Bold, FontSize = 20, HeightRequest = 25 };
+            stMedidaTituloH.Children.Add(lblContratante);
             stPrincipalV.Children.Add(stMedidaTituloH);
 
             stMedidasH.Children.Add(stMedidasEsquerdaV);
@@ -321,8 +322,8 @@ namespace bellato
 
             stPrincipalV.Children.Add(stMedidasV);
 
-            Label labelExpe = new Label() { Text = "Portifólio", TextColor = Color.Black, FontAttributes = FontAttributes.Bold, FontSize = 20, HeightRequest = 25 };
-            stExpTituloH.Children.Add(labelExpe);
+            Label lblPortifolio = new Label() { Text = "Portifólio", TextColor = Color.Black, FontAttributes = FontAttributes.Bold, FontSize = 20, HeightRequest = 25 };
+            stExpTituloH.Children.Add(lblPortifolio);
             stPrincipalV.Children.Add(stExpTituloH);
 
 
@@ -361,22 +362,22 @@ namespace bellato
             MontarDados();
             await LoadExperiencias();
 
-            var tapGestureRecognizer4 = new TapGestureRecognizer();
-            tapGestureRecognizer4.Tapped += (s, e) =>
+            var tapAbrirModelo = new TapGestureRecognizer();
+            tapAbrirModelo.Tapped += (s, e) =>
             {
                 OpenModelo();
             };
 
             // The same handler goes on every tappable area of the contractor and portfolio
             // sections, so tapping any of them reopens the profile modal.
-            stMedidasDireitaV.GestureRecognizers.Add(tapGestureRecognizer4);
-            stMedidasEsquerdaV.GestureRecognizers.Add(tapGestureRecognizer4);
-            stFotoHVDB.GestureRecognizers.Add(tapGestureRecognizer4);
-            stFotoHVDC.GestureRecognizers.Add(tapGestureRecognizer4);
-            stFotoHVEB.GestureRecognizers.Add(tapGestureRecognizer4);
-            stFotoHVEC.GestureRecognizers.Add(tapGestureRecognizer4);
-            stExpTituloH.GestureRecognizers.Add(tapGestureRecognizer4);
-            stExpH.GestureRecognizers.Add(tapGestureRecognizer4);
+            stMedidasDireitaV.GestureRecognizers.Add(tapAbrirModelo);
+            stMedidasEsquerdaV.GestureRecognizers.Add(tapAbrirModelo);
+            stFotoHVDB.GestureRecognizers.Add(tapAbrirModelo);
+            stFotoHVDC.GestureRecognizers.Add(tapAbrirModelo);
+            stFotoHVEB.GestureRecognizers.Add(tapAbrirModelo);
+            stFotoHVEC.GestureRecognizers.Add(tapAbrirModelo);
+            stExpTituloH.GestureRecognizers.Add(tapAbrirModelo);
+            stExpH.GestureRecognizers.Add(tapAbrirModelo);
         }
 
         private async void OpenModelo()
@@ -404,7 +405,7 @@ namespace bellato
             await Navigation.PushModalAsync(Page, true);
         }
 
-        private async System.Threading.Tasks.Task TriggerPage()
+        private async Task TriggerPage()
         {
             // Only LoadModelo is awaited, so MontarDados runs with the saved profile; the other
             // loads run at the same time and each redraws its own section when its call returns.
@@ -429,35 +430,34 @@ namespace bellato
             stMedidasEsquerdaV.Children.Clear();
             stMedidasDireitaV.Children.Clear();
 
-            Label label19 = new Label() { Text = "Empresa: ", FontAttributes = FontAttributes.Bold, FontSize = 14, TextColor = Color.Black, HorizontalOptions = LayoutOptions.EndAndExpand, VerticalOptions = LayoutOptions.Start, HeightRequest = 30 };
-            stMedidasEsquerdaV.Children.Add(label19);
-            Label label20 = new Label() { Text = Contratante.Empresa, FontAttributes = FontAttributes.None, FontSize = 14, TextColor = Color.Gray, HorizontalOptions = LayoutOptions.StartAndExpand, VerticalOptions = LayoutOptions.Start, HeightRequest = 30 };
-            stMedidasDireitaV.Children.Add(label20);
+            Label lblEmpresa = new Label() { Text = "Empresa: ", FontAttributes = FontAttributes.Bold, FontSize = 14, TextColor = Color.Black, HorizontalOptions = LayoutOptions.EndAndExpand, VerticalOptions = LayoutOptions.Start, HeightRequest = 30 };
+            stMedidasEsquerdaV.Children.Add(lblEmpresa);
+            Label lblEmpresaValor = new Label() { Text = Contratante.Empresa, FontAttributes = FontAttributes.None, FontSize = 14, TextColor = Color.Gray, HorizontalOptions = LayoutOptions.StartAndExpand, VerticalOptions = LayoutOptions.Start, HeightRequest = 30 };
+            stMedidasDireitaV.Children.Add(lblEmpresaValor);
 
-            Label label21 = new Label() { Text = "Cargo: ", FontAttributes = FontAttributes.Bold, FontSize = 14, TextColor = Color.Black, HorizontalOptions = LayoutOptions.EndAndExpand, VerticalOptions = LayoutOptions.Start, HeightRequest = 30 };
-            stMedidasEsquerdaV.Children.Add(label21);
-            Label label22 = new Label() { Text = Contratante.Cargo, FontAttributes = FontAttributes.None, FontSize = 14, TextColor = Color.Gray, HorizontalOptions = LayoutOptions.StartAndExpand, VerticalOptions = LayoutOptions.Start, HeightRequest = 30 };
-            stMedidasDireitaV.Children.Add(label22);
+            Label lblCargo = new Label() { Text = "Cargo: ", FontAttributes = FontAttributes.Bold, FontSize = 14, TextColor = Color.Black, HorizontalOptions = LayoutOptions.EndAndExpand, VerticalOptions = LayoutOptions.Start, HeightRequest = 30 };
+            stMedidasEsquerdaV.Children.Add(lblCargo);
+            Label lblCargoValor = new Label() { Text = Contratante.Cargo, FontAttributes = FontAttributes.None, FontSize = 14, TextColor = Color.Gray, HorizontalOptions = LayoutOptions.StartAndExpand, VerticalOptions = LayoutOptions.Start, HeightRequest = 30 };
+            stMedidasDireitaV.Children.Add(lblCargoValor);
 
-            Label label23 = new Label() { Text = "Tipo Empresa: ", FontAttributes = FontAttributes.Bold, FontSize = 14, TextColor = Color.Black, HorizontalOptions = LayoutOptions.EndAndExpand, VerticalOptions = LayoutOptions.Start, HeightRequest = 30 };
-            stMedidasEsquerdaV.Children.Add(label23);
-            Label label24 = new Label() { Text = Contratante.TipoEmpresa, FontAttributes = FontAttributes.None, FontSize = 14, TextColor = Color.Gray, HorizontalOptions = LayoutOptions.StartAndExpand, VerticalOptions = LayoutOptions.Start, HeightRequest = 30 };
-            stMedidasDireitaV.Children.Add(label24);
+            Label lblTipoEmpresa = new Label() { Text = "Tipo Empresa: ", FontAttributes = FontAttributes.Bold, FontSize = 14, TextColor = Color.Black, HorizontalOptions = LayoutOptions.EndAndExpand, VerticalOptions = LayoutOptions.Start, HeightRequest = 30 };
+            stMedidasEsquerdaV.Children.Add(lblTipoEmpresa);
+            Label lblTipoEmpresaValor = new Label() { Text = Contratante.TipoEmpresa, FontAttributes = FontAttributes.None, FontSize = 14, TextColor = Color.Gray, HorizontalOptions = LayoutOptions.StartAndExpand, VerticalOptions = LayoutOptions.Start, HeightRequest = 30 };
+            stMedidasDireitaV.Children.Add(lblTipoEmpresaValor);
 
-            Label label25 = new Label() { Text = "Autônomo: ", FontAttributes = FontAttributes.Bold, FontSize = 14, TextColor = Color.Black, HorizontalOptions = LayoutOptions.EndAndExpand, VerticalOptions = LayoutOptions.Start, HeightRequest = 30 };
-            stMedidasEsquerdaV.Children.Add(label25);
+            Label lblAutonomo = new Label() { Text = "Autônomo: ", FontAttributes = FontAttributes.Bold, FontSize = 14, TextColor = Color.Black, HorizontalOptions = LayoutOptions.EndAndExpand, VerticalOptions = LayoutOptions.Start, HeightRequest = 30 };
+            stMedidasEsquerdaV.Children.Add(lblAutonomo);
             // A bool is shown as "Sim" when true and "Não" when false.
-            Label label26 = new Label() { Text = $"{((@Contratante.Autonomo) ? "Sim" : "Não")}", FontAttributes = FontAttributes.None, FontSize = 14, TextColor = Color.Gray, HorizontalOptions = LayoutOptions.StartAndExpand, VerticalOptions = LayoutOptions.Start, HeightRequest = 30 };
-            stMedidasDireitaV.Children.Add(label26);
+            Label lblAutonomoValor = new Label() { Text = Contratante.Autonomo ? "Sim" : "Não", FontAttributes = FontAttributes.None, FontSize = 14, TextColor = Color.Gray, HorizontalOptions = LayoutOptions.StartAndExpand, VerticalOptions = LayoutOptions.Start, HeightRequest = 30 };
+            stMedidasDireitaV.Children.Add(lblAutonomoValor);
         }
 
-        private async System.Threading.Tasks.Task LoadExperiencias()
+        private async Task LoadExperiencias()
         {
             ApiClient client = new ApiClient();
-            var f = await client.GetPortifolio(new PortifolioContratante { UsuarioId = Usuario.UsuarioId });
             // The field is static, so a null reply gives an empty list rather than keeping the
             // entries of a page shown earlier, perhaps to another user.
-            Portifolios = f ?? new List<PortifolioContratante>();
+            Portifolios = await client.GetPortifolio(new PortifolioContratante { UsuarioId = Usuario.UsuarioId }) ?? new List<PortifolioContratante>();
             MontarExperiencias();
         }
 
@@ -472,13 +472,12 @@ namespace bellato
             }
         }
 
-        private async System.Threading.Tasks.Task LoadModelo()
+        private async Task LoadModelo()
         {
             ApiClient client = new ApiClient();
-            var f = await client.GetContratanteUsuario(new ContratanteUsuario { UsuarioId = Usuario.UsuarioId });
             // As with the portfolio, a null reply (no profile saved yet) clears the static
             // Contratante, so no earlier user's company is shown.
-            Contratante = f;
+            Contratante = await client.GetContratanteUsuario(new ContratanteUsuario { UsuarioId = Usuario.UsuarioId });
 
             MontarMedidas();
         }
@@ -492,23 +491,23 @@ namespace bellato
             // Capitalises only the first character and keeps the rest as stored, so "maria" shows
             // as "Maria" and "MARIA" stays "MARIA". An empty Nome throws on Substring(0, 1), and a
             // null Nome throws on ToLower.
-            Label label17 = new Label() { Text = Usuario.Nome.ToLower().ToString().Substring(0, 1).ToUpper() + Usuario.Nome.Substring(1), FontAttributes = FontAttributes.Bold, FontSize = 24, TextColor = Color.Black, HorizontalOptions = LayoutOptions.CenterAndExpand, VerticalOptions = LayoutOptions.Center, HeightRequest = 45 };
-            stDadosV.Children.Add(label17);
-            Label label18 = new Label() { Text = $"Desde: {@Contratante.dtcriacao}", FontAttributes = FontAttributes.None, TextColor = Color.Black, HorizontalOptions = LayoutOptions.CenterAndExpand, VerticalOptions = LayoutOptions.Start, HeightRequest = 30 };
-            stDadosV.Children.Add(label18);
-            Label label19 = new Label() { Text = $"Fone: {@Usuario.Telefone}", FontAttributes = FontAttributes.Italic, TextColor = Color.Black, HorizontalOptions = LayoutOptions.CenterAndExpand, VerticalOptions = LayoutOptions.Start, HeightRequest = 30 };
-            stDadosV.Children.Add(label19);
+            Label lblNome = new Label() { Text = Usuario.Nome.ToLower().Substring(0, 1).ToUpper() + Usuario.Nome.Substring(1), FontAttributes = FontAttributes.Bold, FontSize = 24, TextColor = Color.Black, HorizontalOptions = LayoutOptions.CenterAndExpand, VerticalOptions = LayoutOptions.Center, HeightRequest = 45 };
+            stDadosV.Children.Add(lblNome);
+            Label lblDesde = new Label() { Text = $"Desde: {Contratante.dtcriacao}", FontAttributes = FontAttributes.None, TextColor = Color.Black, HorizontalOptions = LayoutOptions.CenterAndExpand, VerticalOptions = LayoutOptions.Start, HeightRequest = 30 };
+            stDadosV.Children.Add(lblDesde);
+            Label lblFone = new Label() { Text = $"Fone: {Usuario.Telefone}", FontAttributes = FontAttributes.Italic, TextColor = Color.Black, HorizontalOptions = LayoutOptions.CenterAndExpand, VerticalOptions = LayoutOptions.Start, HeightRequest = 30 };
+            stDadosV.Children.Add(lblFone);
         }
 
 
-        private async System.Threading.Tasks.Task LoadFotosList()
+        private async Task LoadFotosList()
         {
             ApiClient client = new ApiClient();
-            var f = await client.GetLogoVideo(new LogoVideoDTO { UsuarioId = Usuario.UsuarioId });
+            var imagens = await client.GetLogoVideo(new LogoVideoDTO { UsuarioId = Usuario.UsuarioId });
             // Unlike the other loaders, this one replaces a null reply with an empty list.
             // LoadFoto and ClickFoto always receive a list.
-            if (f != null)
-                Imagens = f;
+            if (imagens != null)
+                Imagens = imagens;
             else
                 Imagens = new List<LogoVideoDTO>();
             LoadFoto();
@@ -534,27 +533,27 @@ namespace bellato
             {
                 // The editor hands back the whole updated list, and it replaces Imagens. The shown
                 // picture is then chosen again at random.
-                Imagens = (System.Collections.Generic.List<bellato.Model.LogoVideoDTO>)o;
+                Imagens = (List<LogoVideoDTO>)o;
                 LoadFoto();
                 return null;
             };
             await Navigation.PushModalAsync(Page, true);
         }
 
-        private Xamarin.Forms.UriImageSource LoadImageSource()
+        private UriImageSource LoadImageSource()
         {
             try
             {
                 var rnd = new Random();
                 // Ordering by random keys shuffles the list, and FirstOrDefault picks one image.
                 // With 3 images, each one shows about a third of the time.
-                var image = Imagens.ToList().OrderBy(item => rnd.Next());
-                var f = LoadImagenSource(image.FirstOrDefault());
+                var imagens = Imagens.ToList().OrderBy(item => rnd.Next());
+                var url = LoadImagenSource(imagens.FirstOrDefault());
                 // The cache is kept for 5 days, so a replaced file at the same path can keep
                 // showing until then. A malformed Uri throws, and the method then returns null.
-                return new Xamarin.Forms.UriImageSource
+                return new UriImageSource
                 {
-                    Uri = new Uri(f),
+                    Uri = new Uri(url),
                     CachingEnabled = true,
                     CacheValidity = new TimeSpan(5, 0, 0, 0)
                 };

@@ -286,7 +286,7 @@ namespace bellato
                 MontarTela();
                 // The job menu appears only when at least one term has TipoTermo "0"; Any() would
                 // give the same answer without counting every match.
-                MontarMenus((usuario != null && usuario.Termos != null && usuario.Termos.Where(x => x.TipoTermo == "0").Count() > 0 ? true : false));
+                MontarMenus(usuario != null && usuario.Termos != null && usuario.Termos.Where(x => x.TipoTermo == "0").Count() > 0);
             }
 
             // On a first visit the editing page opens at once and the help popup is deferred until
@@ -398,22 +398,22 @@ namespace bellato
 
             // One recognizer serves the measurement columns, the side photo panels and the
             // experience section; all of them open the same editing page.
-            TapGestureRecognizer stAux = new TapGestureRecognizer();
-            stAux.Tapped += (s, e) =>
+            TapGestureRecognizer tapAbrirModelo = new TapGestureRecognizer();
+            tapAbrirModelo.Tapped += (s, e) =>
             {
                 OpenModelo();
             };
-            stMedidasDireitaV.GestureRecognizers.Add(stAux);
-            stMedidasEsquerdaV.GestureRecognizers.Add(stAux);
+            stMedidasDireitaV.GestureRecognizers.Add(tapAbrirModelo);
+            stMedidasEsquerdaV.GestureRecognizers.Add(tapAbrirModelo);
 
-            stFotoHVDB.GestureRecognizers.Add(stAux);
-            stFotoHVDC.GestureRecognizers.Add(stAux);
+            stFotoHVDB.GestureRecognizers.Add(tapAbrirModelo);
+            stFotoHVDC.GestureRecognizers.Add(tapAbrirModelo);
 
-            stFotoHVEB.GestureRecognizers.Add(stAux);
-            stFotoHVEC.GestureRecognizers.Add(stAux);
+            stFotoHVEB.GestureRecognizers.Add(tapAbrirModelo);
+            stFotoHVEC.GestureRecognizers.Add(tapAbrirModelo);
 
-            stExpTituloH.GestureRecognizers.Add(stAux);
-            stExpH.GestureRecognizers.Add(stAux);
+            stExpTituloH.GestureRecognizers.Add(tapAbrirModelo);
+            stExpH.GestureRecognizers.Add(tapAbrirModelo);
         }
 
         /// <summary>
@@ -476,7 +476,7 @@ namespace bellato
             stMedidasEsquerdaV.Children.Clear();
             stMedidasDireitaV.Children.Clear();
 
-            var esqLabel1 = new Label()
+            var lblAltura = new Label()
             {
                 Text = "Altura: ",
                 FontAttributes = FontAttributes.Bold,
@@ -486,11 +486,11 @@ namespace bellato
                 VerticalOptions = LayoutOptions.Start,
                 HeightRequest = 30
             };
-            stMedidasEsquerdaV.Children.Add(esqLabel1);
+            stMedidasEsquerdaV.Children.Add(lblAltura);
             // Altura is divided by 100 before formatting with two decimals, e.g. 175 becomes
             // "1.75" (separator depends on culture). If Altura is an integer type the division
             // truncates, giving 175 -> 1 -> "1.00".
-            var esqLabel2 = new Label()
+            var lblAlturaValor = new Label()
             {
                 Text = string.Format("{0:N2}", Modelo.Altura / 100),
                 FontAttributes = FontAttributes.None,
@@ -500,9 +500,9 @@ namespace bellato
                 VerticalOptions = LayoutOptions.Start,
                 HeightRequest = 30
             };
-            stMedidasDireitaV.Children.Add(esqLabel2);
+            stMedidasDireitaV.Children.Add(lblAlturaValor);
 
-            var esqLabel3 = new Label()
+            var lblBusto = new Label()
             {
                 Text = "Busto: ",
                 FontAttributes = FontAttributes.Bold,
@@ -512,8 +512,8 @@ namespace bellato
                 VerticalOptions = LayoutOptions.Start,
                 HeightRequest = 30
             };
-            stMedidasEsquerdaV.Children.Add(esqLabel3);
-            var esqLabel4 = new Label()
+            stMedidasEsquerdaV.Children.Add(lblBusto);
+            var lblBustoValor = new Label()
             {
                 Text = string.Format("{0:N0}", Modelo.BustoTorax),
                 FontAttributes = FontAttributes.None,
@@ -523,9 +523,9 @@ namespace bellato
                 VerticalOptions = LayoutOptions.Start,
                 HeightRequest = 30
             };
-            stMedidasDireitaV.Children.Add(esqLabel4);
+            stMedidasDireitaV.Children.Add(lblBustoValor);
 
-            var esqLabel5 = new Label()
+            var lblCalcado = new Label()
             {
                 Text = "Calçado: ",
                 FontAttributes = FontAttributes.Bold,
@@ -535,8 +535,8 @@ namespace bellato
                 VerticalOptions = LayoutOptions.Start,
                 HeightRequest = 30
             };
-            stMedidasEsquerdaV.Children.Add(esqLabel5);
-            var esqLabel6 = new Label()
+            stMedidasEsquerdaV.Children.Add(lblCalcado);
+            var lblCalcadoValor = new Label()
             {
                 Text = string.Format("{0:N0}", Modelo.Calcado),
                 FontAttributes = FontAttributes.None,
@@ -546,9 +546,9 @@ namespace bellato
                 VerticalOptions = LayoutOptions.Start,
                 HeightRequest = 30
             };
-            stMedidasDireitaV.Children.Add(esqLabel6);
+            stMedidasDireitaV.Children.Add(lblCalcadoValor);
 
-            var esqLabel7 = new Label()
+            var lblCintura = new Label()
             {
                 Text = "Cintura: ",
                 FontAttributes = FontAttributes.Bold,
@@ -558,8 +558,8 @@ namespace bellato
                 VerticalOptions = LayoutOptions.Start,
                 HeightRequest = 30
             };
-            stMedidasEsquerdaV.Children.Add(esqLabel7);
-            var esqLabel8 = new Label()
+            stMedidasEsquerdaV.Children.Add(lblCintura);
+            var lblCinturaValor = new Label()
             {
                 Text = string.Format("{0:N0}", Modelo.Cintura),
                 FontAttributes = FontAttributes.None,
@@ -569,9 +569,9 @@ namespace bellato
                 VerticalOptions = LayoutOptions.Start,
                 HeightRequest = 30
             };
-            stMedidasDireitaV.Children.Add(esqLabel8);
+            stMedidasDireitaV.Children.Add(lblCinturaValor);
 
-            var esqLabel9 = new Label()
+            var lblManequim = new Label()
             {
                 Text = "Manequim: ",
                 FontAttributes = FontAttributes.Bold,
@@ -581,8 +581,8 @@ namespace bellato
                 VerticalOptions = LayoutOptions.Start,
                 HeightRequest = 30
             };
-            stMedidasEsquerdaV.Children.Add(esqLabel9);
-            var esqLabel10 = new Label()
+            stMedidasEsquerdaV.Children.Add(lblManequim);
+            var lblManequimValor = new Label()
             {
                 Text = string.Format("{0:N0}", Modelo.Manequim),
                 FontAttributes = FontAttributes.None,
@@ -592,9 +592,9 @@ namespace bellato
                 VerticalOptions = LayoutOptions.Start,
                 HeightRequest = 30
             };
-            stMedidasDireitaV.Children.Add(esqLabel10);
+            stMedidasDireitaV.Children.Add(lblManequimValor);
 
-            var esqLabel11 = new Label()
+            var lblPeso = new Label()
             {
                 Text = "Peso: ",
                 FontAttributes = FontAttributes.Bold,
@@ -604,10 +604,10 @@ namespace bellato
                 VerticalOptions = LayoutOptions.Start,
                 HeightRequest = 30
             };
-            stMedidasEsquerdaV.Children.Add(esqLabel11);
+            stMedidasEsquerdaV.Children.Add(lblPeso);
             // F1 keeps one decimal for weight, e.g. 58.25 -> "58.3", while the other measures are
             // rounded to whole numbers with N0.
-            var esqLabel12= new Label()
+            var lblPesoValor = new Label()
             {
                 Text = string.Format("{0:F1}", Modelo.Peso),
                 FontAttributes = FontAttributes.None,
@@ -617,7 +617,7 @@ namespace bellato
                 VerticalOptions = LayoutOptions.Start,
                 HeightRequest = 30,
             };
-            stMedidasDireitaV.Children.Add(esqLabel12);
+            stMedidasDireitaV.Children.Add(lblPesoValor);
         }
         /// <summary>
         /// A null reply from the server gives an empty list, so no earlier user's experiences stay.
@@ -626,8 +626,7 @@ namespace bellato
         {
             ApiClient apiClient = new ApiClient();
 
-            List<ExperienciaModelo> _experiencias = await apiClient.GetExperiencia(new ExperienciaModelo() { UsuarioId = Usuario.UsuarioId });
-            Experiencias = _experiencias ?? new List<ExperienciaModelo>();
+            Experiencias = await apiClient.GetExperiencia(new ExperienciaModelo() { UsuarioId = Usuario.UsuarioId }) ?? new List<ExperienciaModelo>();
 
             MontarExperiencias();
         }
@@ -639,7 +638,7 @@ namespace bellato
             // "Desfile em 2019".
             foreach (ExperienciaModelo exp in Experiencias)
             {
-                var expLabel1 = new Label()
+                var lblExperiencia = new Label()
                 {
                     Text = exp.Evento + " em " + exp.Ano,
                     FontSize = 16,
@@ -647,7 +646,7 @@ namespace bellato
                     HorizontalOptions = LayoutOptions.StartAndExpand,
                     VerticalTextAlignment = TextAlignment.Start
                 };
-                stExpEsquerdaV.Children.Add(expLabel1);
+                stExpEsquerdaV.Children.Add(lblExperiencia);
             }
         }
         /// <summary>
@@ -658,8 +657,7 @@ namespace bellato
         {
             ApiClient apiClient = new ApiClient();
 
-            ModeloUsuario _modelousuario = await apiClient.GetModeloUsuario(new ModeloUsuario() { UsuarioId = Usuario.UsuarioId });
-            Modelo = _modelousuario;
+            Modelo = await apiClient.GetModeloUsuario(new ModeloUsuario() { UsuarioId = Usuario.UsuarioId });
 
             await MontarMedidas();
         }
@@ -678,9 +676,9 @@ namespace bellato
             // The first letter is lower-cased then upper-cased and joined to the rest unchanged,
             // e.g. "maria" -> "Maria". An empty Nome throws on Substring(0, 1), and a null Nome
             // throws on ToLower.
-            var lblDados1 = new Label()
+            var lblNome = new Label()
             {
-                Text = Usuario.Nome.ToLower().ToString().Substring(0, 1).ToUpper() + Usuario.Nome.Substring(1),
+                Text = Usuario.Nome.ToLower().Substring(0, 1).ToUpper() + Usuario.Nome.Substring(1),
                 FontAttributes = FontAttributes.Bold,
                 FontSize = 24,
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
@@ -688,14 +686,14 @@ namespace bellato
                 TextColor = Color.Black,
                 HeightRequest = 45
             };
-            stDadosV.Children.Add(lblDados1);
+            stDadosV.Children.Add(lblNome);
 
             if (Modelo == null)
             {
                 return;
             }
 
-            var lblDados0 = new Label()
+            var lblCidade = new Label()
             {
                 Text = Modelo.Cidade,
                 FontAttributes = FontAttributes.None,
@@ -704,9 +702,9 @@ namespace bellato
                 TextColor = Color.Black,
                 HeightRequest = 30
             };
-            stDadosV.Children.Add(lblDados0);
+            stDadosV.Children.Add(lblCidade);
 
-            var lblDados1_5 = new Label()
+            var lblTipoModelo = new Label()
             {
                 Text = Modelo.TipoModelo.ToString(),
                 FontAttributes = FontAttributes.Italic,
@@ -715,7 +713,7 @@ namespace bellato
                 TextColor = Color.Black,
                 HeightRequest = 30
             };
-            stDadosV.Children.Add(lblDados1_5);
+            stDadosV.Children.Add(lblTipoModelo);
         }
         /// <summary>
         /// A null reply resets Imagens to an empty list, unlike the model and experience loads, so
@@ -781,9 +779,9 @@ namespace bellato
         {
             try
             {
-                var menu = new Random();
-                var random = Imagens.ToList().OrderBy(item => menu.Next());
-                var url = LoadImagenSource(random.FirstOrDefault());
+                var rnd = new Random();
+                var imagens = Imagens.ToList().OrderBy(item => rnd.Next());
+                var url = LoadImagenSource(imagens.FirstOrDefault());
                 return new UriImageSource()
                 {
                     Uri = new Uri(url),
@@ -803,9 +801,7 @@ namespace bellato
         /// </summary>
         private string LoadImagenSource(FotoVideoDTO it)
         {
-            string _uri = it?.pathUri;
-
-            return pathURL + _uri;
+            return pathURL + it?.pathUri;
         }
         #endregion
 
