@@ -305,7 +305,7 @@ namespace bellato
                 return new ResponseDTO<FotoVideoDTO>()
                 {
                     Mensagem = uploadResult.Message,
-                    Sucesso = uploadResult.StatusCode == 201 ? true : false,
+                    Sucesso = uploadResult.StatusCode == 201,
                     Objeto = new FotoVideoDTO()
 					{
                         pathLocal = imageUrl,
@@ -317,7 +317,7 @@ namespace bellato
 					}
                 };
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
                 // Upload errors never propagate. They come back as a failed response with no
                 // Objeto, so callers must check Sucesso before reading Objeto.
@@ -415,7 +415,7 @@ namespace bellato
 
 				// The serialized request body is kept so that any error message starts with the
 				// payload that was sent. If serialization itself throws, the prefix is empty.
-				linhaErro = str.ToString();
+				linhaErro = str;
 
                 var resultadoObj = JsonConvert.DeserializeObject<ResponseDTO<List<FotoVideoDTO>>>((await client.PostAsync(ListaAPIs.FOTOVIDEO_API, httpContent)).Content.ReadAsStringAsync().Result);
                 if (resultadoObj.Sucesso)
@@ -434,7 +434,7 @@ namespace bellato
             }
         }
 
-		public async Task<List<LogoVideoDTO>> GetLogoVideo(LogoVideoDTO fotoVideo)
+		public async Task<List<LogoVideoDTO>> GetLogoVideo(LogoVideoDTO logoVideo)
 		{
 
 			if (!ConnectedInternet)
@@ -445,9 +445,7 @@ namespace bellato
 
 			try
 			{
-				LogoVideoDTO resultadoObj = new LogoVideoDTO();
-
-				var str = fotoVideo.UsuarioId.ToString();
+				var str = logoVideo.UsuarioId.ToString();
 				string uri = url + ListaAPIs.LOGOVIDEO_API +"?usuarioId=" + str;
 
 				var response = await client.GetAsync(new Uri(uri));
@@ -504,8 +502,6 @@ namespace bellato
 				return null;
 			}
 
-			ExperienciaModelo resultadoObj = new ExperienciaModelo();
-
 			try
 			{
 
@@ -561,8 +557,6 @@ namespace bellato
 			{
 				return null;
 			}
-
-			PortifolioContratante resultadoObj = new PortifolioContratante();
 
 			try
 			{
@@ -647,7 +641,6 @@ namespace bellato
 				return null;
 			}
 
-			AgendaDTO resultadoObj = new AgendaDTO();
 			try
 			{
 
@@ -684,7 +677,7 @@ namespace bellato
             {
                 var str = JsonConvert.SerializeObject(evento);
                 var httpContent = new StringContent(str, Encoding.UTF8, "application/json");
-                linhaErro = str.ToString();
+                linhaErro = str;
                 var resultadoObj = JsonConvert.DeserializeObject<ResponseDTO<EventoDTO>>((await client.PostAsync(ListaAPIs.EVENTO_API, httpContent)).Content.ReadAsStringAsync().Result);
                 if (resultadoObj.Sucesso)
                 {

@@ -291,9 +291,9 @@ namespace bellato.Payment
                              Encoding.UTF8, "application/json");
 
                 var url = String.Format(ListaAPIs.MOIP_CUSTOMERFUNDINGINSTRUMENTS, cliente.id);
-                var exe = client.PostAsync(url, content).Result.Content.ReadAsStringAsync().Result;
+                var resposta = client.PostAsync(url, content).Result.Content.ReadAsStringAsync().Result;
 
-                var retCartao = JsonConvert.DeserializeObject<CartaoCredito>(exe);
+                var retCartao = JsonConvert.DeserializeObject<CartaoCredito>(resposta);
 
                 if (retCartao != null && retCartao.creditCard.id != null)
                 {
@@ -312,7 +312,7 @@ namespace bellato.Payment
 
         protected async Task<Pedido> PedidoClienteAsync(Pedido.Customer cliente, int price)
         {
-            var Pedido = new Pedido()
+            var pedido = new Pedido()
             {
                 ownId = Guid.NewGuid().ToString(),
                 amount = new Pedido.Amount()
@@ -338,13 +338,13 @@ namespace bellato.Payment
 
             try
             {
-                StringContent content = new StringContent(JsonConvert.SerializeObject(Pedido),
+                StringContent content = new StringContent(JsonConvert.SerializeObject(pedido),
                              Encoding.UTF8, "application/json");
 
                 var url = ListaAPIs.MOIP_ORDERS;
-                var exe = client.PostAsync(url, content).Result.Content.ReadAsStringAsync().Result;
+                var resposta = client.PostAsync(url, content).Result.Content.ReadAsStringAsync().Result;
 
-                var retPedido = JsonConvert.DeserializeObject<Pedido>(exe);
+                var retPedido = JsonConvert.DeserializeObject<Pedido>(resposta);
 
                 if (retPedido != null && retPedido.id != null)
                 {
@@ -365,7 +365,7 @@ namespace bellato.Payment
         protected async Task<Pagamento> PagamentoAsync(
             Pedido.Customer cliente, UsuarioToken usuarioToken, Pedido pedido)
         {
-            var Pagamento = new Pagamento()
+            var pagamento = new Pagamento()
             {
                 installmentCount = 1,
                 statementDescriptor = "bellato.example",
@@ -397,13 +397,13 @@ namespace bellato.Payment
 
             try
             {
-                StringContent content2 = new StringContent(JsonConvert.SerializeObject(Pagamento),
+                StringContent content = new StringContent(JsonConvert.SerializeObject(pagamento),
                                  Encoding.UTF8, "application/json");
 
-                string urlOrderStompa = string.Format(ListaAPIs.MOIP_ORDERSPAYMENTS, pedido.id);
-                var exeOrderStompa = client.PostAsync(urlOrderStompa, content2).Result.Content.ReadAsStringAsync().Result;
+                string urlPagamentos = string.Format(ListaAPIs.MOIP_ORDERSPAYMENTS, pedido.id);
+                var resposta = client.PostAsync(urlPagamentos, content).Result.Content.ReadAsStringAsync().Result;
 
-                var retPagamento = JsonConvert.DeserializeObject<Pagamento>(exeOrderStompa);
+                var retPagamento = JsonConvert.DeserializeObject<Pagamento>(resposta);
 
                 if (retPagamento != null)
                 {
