@@ -160,20 +160,20 @@ namespace bellato
 
             IsLoading = true;
 
-            ContratanteUsuario contratarUsuario = new ContratanteUsuario();
+            ContratanteUsuario contratante = new ContratanteUsuario();
 
-            contratarUsuario.UsuarioId = Usuario.UsuarioId;
-            contratarUsuario.Empresa = txtEmpresa.Text;
-            contratarUsuario.TipoEmpresa = pcTipoEmpresa.SelectedItem.ToString();
-            contratarUsuario.Cargo = txtCargo.Text.ToString();
+            contratante.UsuarioId = Usuario.UsuarioId;
+            contratante.Empresa = txtEmpresa.Text;
+            contratante.TipoEmpresa = pcTipoEmpresa.SelectedItem.ToString();
+            contratante.Cargo = txtCargo.Text;
             // No selection counts as not self-employed.
-            contratarUsuario.Autonomo = pcAutonomo.SelectedItem?.ToString() == "Sim" ;
-            contratarUsuario.st = true;
-            contratarUsuario.dtcriacao = DateTime.Now;
-            contratarUsuario.ContratanteUsuarioId = contratanteUsuarioId;
+            contratante.Autonomo = pcAutonomo.SelectedItem?.ToString() == "Sim" ;
+            contratante.st = true;
+            contratante.dtcriacao = DateTime.Now;
+            contratante.ContratanteUsuarioId = contratanteUsuarioId;
 
             ApiClient api = new ApiClient();
-            var result = await api.SaveContratanteUsuario(contratarUsuario);
+            var result = await api.SaveContratanteUsuario(contratante);
             if (result == null)
             {
                 IsLoading = false;
@@ -199,7 +199,7 @@ namespace bellato
 
             // This runs after a failed save too, so the static holds the values just sent whatever
             // the outcome.
-            ContratanteUsuario = contratarUsuario;
+            ContratanteUsuario = contratante;
         }
 
         public bool IsLoading

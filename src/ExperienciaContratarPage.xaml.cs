@@ -179,15 +179,15 @@ namespace bellato
                 return;
             }
 
-            PortifolioContratante it = new PortifolioContratante()
+            PortifolioContratante portifolio = new PortifolioContratante()
             {
-                Ano = Convert.ToInt16(txtAno.Text),
+                Ano = ano,
                 Evento = txtNome.Text,
                 PortifolioId = 0,
                 st = true
             };
 
-            Usuario.Portifolios.Add(it);
+            Usuario.Portifolios.Add(portifolio);
 
             LoadListagem();
 

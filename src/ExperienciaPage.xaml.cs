@@ -114,8 +114,8 @@ namespace bellato
                     Notes = _message
                 });
 
-                BasicPopup p = new BasicPopup(_message);
-                await Navigation.PushPopupAsync(p, true);
+                BasicPopup popup = new BasicPopup(_message);
+                await Navigation.PushPopupAsync(popup, true);
 
             }
         }
@@ -266,15 +266,15 @@ namespace bellato
                 return;
             }
 
-            ExperienciaModelo it = new ExperienciaModelo
+            ExperienciaModelo experiencia = new ExperienciaModelo
             {
-                Ano = Convert.ToInt16(this.txtAno.Text),
+                Ano = ano,
                 Evento = this.txtNome.Text,
                 ExperienciaId = 0,
                 st = true
             };
 
-            Usuario.ExperienciaModelos.Add(it);
+            Usuario.ExperienciaModelos.Add(experiencia);
 
             LoadListagem();
 

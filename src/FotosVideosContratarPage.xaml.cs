@@ -183,9 +183,9 @@ namespace bellato
 
             if (CrossMedia.Current.IsPickPhotoSupported)
             {
-                var photo = await CrossMedia.Current.PickPhotoAsync(new Plugin.Media.Abstractions.PickMediaOptions
+                var photo = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions
                 {
-                    PhotoSize = Plugin.Media.Abstractions.PhotoSize.Medium,
+                    PhotoSize = PhotoSize.Medium,
                     CompressionQuality = 30,
                     CustomPhotoSize = 30
                 });
@@ -194,7 +194,7 @@ namespace bellato
                 // left unchanged.
                 if (photo != null)
                 {
-                    var imageUrl = photo.Path.ToString();
+                    var imageUrl = photo.Path;
 
                     var response =  await api.UploadImagem(imageUrl, _ordem, Usuario.UsuarioId);
 

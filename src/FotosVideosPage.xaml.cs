@@ -76,7 +76,7 @@ namespace bellato
             }
             catch (Exception ex) {
                 IsLoading = false;
-                await DisplayAlert("bellato", "Error: " + ex.Message.ToString(), "Ok");
+                await DisplayAlert("bellato", "Error: " + ex.Message, "Ok");
             }
         }
 
@@ -163,7 +163,7 @@ namespace bellato
 
                     if (mediaFile != null)
                     {
-                        string imageUrl = mediaFile.Path.ToString();
+                        string imageUrl = mediaFile.Path;
 
                         linhaErro = "UploadImagem";
                         // Each photo is uploaded as soon as it is picked. Salvar only sends the
@@ -210,7 +210,7 @@ namespace bellato
             catch (Exception ex)
             {
                 IsLoading = false;
-                await DisplayAlert("bellato", "Error: (" + linhaErro + ") " + ex.Message.ToString(), "Ok");
+                await DisplayAlert("bellato", "Error: (" + linhaErro + ") " + ex.Message, "Ok");
             }
 
             // Also reached after the catch, and when picking is unsupported or cancelled.

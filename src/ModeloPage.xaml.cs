@@ -185,7 +185,7 @@ namespace bellato
                 modeloUsuario.CorCabelo = Convert.ToInt16(pcCabelo.SelectedIndex);
                 modeloUsuario.CorOlhos = Convert.ToInt16(pcOlhos.SelectedIndex);
                 modeloUsuario.CorPele = Convert.ToInt16(pcPele.SelectedIndex);
-                modeloUsuario.DataNascimento = Convert.ToDateTime(dtNascimento.Date);
+                modeloUsuario.DataNascimento = dtNascimento.Date;
                 // All four pickers need a selection. A null SelectedItem throws here and is
                 // reported as a save error.
                 modeloUsuario.Genero = pcGenero.SelectedItem.ToString();
@@ -354,12 +354,12 @@ namespace bellato
 
         private void LoadClickPhoto()
         {
-            var r = new TapGestureRecognizer();
-            r.Tapped += (s, e) =>
+            var tapGestureRecognizer = new TapGestureRecognizer();
+            tapGestureRecognizer.Tapped += (s, e) =>
             {
                 ClickFoto();
             };
-            this.imgAleatoria.GestureRecognizers.Add(r);
+            this.imgAleatoria.GestureRecognizers.Add(tapGestureRecognizer);
         }
 
         private UriImageSource LoadImageSource()
@@ -367,10 +367,10 @@ namespace bellato
             Random rnd = new Random();
             // Ordering by random keys shuffles the list, and the first item becomes the photo.
             // LoadFoto calls this only when the list is non-empty.
-            var it = Imagens.ToList().OrderBy(item => rnd.Next());
+            var imagens = Imagens.ToList().OrderBy(item => rnd.Next());
             var img = new UriImageSource
             {
-                Uri = new Uri(LoadImagenSource(it.FirstOrDefault())),
+                Uri = new Uri(LoadImagenSource(imagens.FirstOrDefault())),
                 CachingEnabled = true,
                 CacheValidity = new TimeSpan(5, 0, 0, 0)
             };
