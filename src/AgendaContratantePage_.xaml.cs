@@ -23,9 +23,9 @@ namespace bellato
         /// </summary>
         private async void LoadHelp(string _message, string nameKey)
         {
-            var customer = await App.Database.GetItemChaveAsync(nameKey);
+            var item = await App.Database.GetItemChaveAsync(nameKey);
 
-            if (customer == null)
+            if (item == null)
             {
                 await App.Database.SaveItemAsync(new TodoItem { Done = true, Name = nameKey, Notes = _message });
 

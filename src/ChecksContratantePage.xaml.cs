@@ -96,8 +96,8 @@ namespace bellato
                     Name = nameKey,
                     Notes = _message
                 });
-                var wptPage = new BasicPopup(_message);
-                await Navigation.PushPopupAsync(wptPage, true);
+                var popup = new BasicPopup(_message);
+                await Navigation.PushPopupAsync(popup, true);
             }
         }
 

@@ -38,8 +38,8 @@ namespace bellato
                     Name = nameKey,
                     Notes = _message
                 });
-                var _popEvento = new BasicPopup(_message);
-                await Navigation.PushPopupAsync(_popEvento);
+                var popup = new BasicPopup(_message);
+                await Navigation.PushPopupAsync(popup);
             }
         }
         private async void BtnBuscar_Clicked(object sender, EventArgs e)

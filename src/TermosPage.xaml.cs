@@ -79,9 +79,9 @@ namespace bellato
             {
                 await App.Database.SaveItemAsync(new TodoItem { Done = true, Name = nameKey, Notes = _message });
 
-                BasicPopup message = new BasicPopup(_message);
+                BasicPopup popup = new BasicPopup(_message);
 
-                await Navigation.PushPopupAsync(message, true);
+                await Navigation.PushPopupAsync(popup, true);
             }
         }
     }

@@ -62,8 +62,8 @@ namespace bellato
                 // still never shown again.
                 await App.Database.SaveItemAsync(new TodoItem { Done = true, Name = nameKey, Notes = _message });
 
-                var stackNovidades = new BasicPopup(_message);
-                await Navigation.PushPopupAsync(stackNovidades);
+                var popup = new BasicPopup(_message);
+                await Navigation.PushPopupAsync(popup);
 
             }
         }
