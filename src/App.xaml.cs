@@ -10,10 +10,10 @@ namespace bellato
 		{
 			InitializeComponent();
 
-            var nva = new NavigationPage(new LoginPage());
+            var navigationPage = new NavigationPage(new LoginPage());
             // Hides the bar only on the login page; pages pushed later keep their own setting.
-            NavigationPage.SetHasNavigationBar(nva.CurrentPage, false);
-            MainPage = nva;
+            NavigationPage.SetHasNavigationBar(navigationPage.CurrentPage, false);
+            MainPage = navigationPage;
 		}
 
         public static TodoItemDatabase Database

@@ -301,33 +301,33 @@ namespace bellato
                     row = 0;
                     // Only the picker whose 1-based position equals item.ModeloEventoId is read.
                     // If no position matches, the slot is neither checked nor changed.
-                    foreach (View lst in stackGeneroPickersCredenciamento.Children)
+                    foreach (View view in stackGeneroPickersCredenciamento.Children)
                     {
                         row++;
                         if (item.ModeloEventoId == row)
                         {
                             // SelectedIndex is -1 while the user has chosen nothing, so this
                             // blocks submission until every matched picker has a value.
-                            if (((Picker)lst).SelectedIndex < 0)
+                            if (((Picker)view).SelectedIndex < 0)
                             {
                                 await DisplayAlert("bellato", "Preencher todos os requisitos!", "Ok");
                                 return;
                             }
-                            var d = (Picker)lst;
+                            var picker = (Picker)view;
                             // Genero stores the text of the chosen item. Etnia and Requisito below
                             // store the index instead.
-                            item.Genero = d.SelectedItem.ToString();
+                            item.Genero = picker.SelectedItem.ToString();
                         }
 
                     }
 
                     row = 0;
-                    foreach (View lst in stackEtniaPickersCredenciamento.Children)
+                    foreach (View view in stackEtniaPickersCredenciamento.Children)
                     {
                         row++;
                         if (item.ModeloEventoId == row)
                         {
-                            if (((Picker)lst).SelectedIndex < 0)
+                            if (((Picker)view).SelectedIndex < 0)
                             {
                                 await DisplayAlert("bellato", "Preencher todos os requisitos!", "Ok");
                                 return;
@@ -335,25 +335,25 @@ namespace bellato
                             // Etnia is sent as the selected index written as a string. For
                             // example, the third entry of CorCabelo() is stored as "2". Reordering
                             // the PickersData lists changes what a stored value means.
-                            var pIndex = ((Picker)lst).SelectedIndex.ToString();
+                            var pIndex = ((Picker)view).SelectedIndex.ToString();
                             item.Etnia = pIndex;
                         }
 
                     }
                     row = 0;
-                    foreach (View lst in stackRequisitosEntryCredenciamento.Children)
+                    foreach (View view in stackRequisitosEntryCredenciamento.Children)
                     {
                         row++;
                         if (item.ModeloEventoId == row)
                         {
                             // The requisitos stack holds Picker instances, so this cast succeeds
                             // even though the stack is named Entry.
-                            if (((Picker)lst).SelectedIndex < 0)
+                            if (((Picker)view).SelectedIndex < 0)
                             {
                                 await DisplayAlert("bellato", "Preencher todos os requisitos!", "Ok");
                                 return;
                             }
-                            var pIndex = ((Picker)lst).SelectedIndex.ToString();
+                            var pIndex = ((Picker)view).SelectedIndex.ToString();
                             // Requisito is the index into CorPele(true), written as a string, for
                             // example "0" for the first option.
                             item.Requisito = pIndex;
@@ -365,50 +365,50 @@ namespace bellato
                 if (item.Tipo == TipoModeloEvento.HOSTESS)
                 {
                     row = 0;
-                    foreach (View lst in stackGeneroPickersHostess.Children)
+                    foreach (View view in stackGeneroPickersHostess.Children)
                     {
                         row++;
                         if (item.ModeloEventoId == row)
                         {
-                            if (((Picker)lst).SelectedIndex < 0)
+                            if (((Picker)view).SelectedIndex < 0)
                             {
                                 await DisplayAlert("bellato", "Preencher todos os requisitos!", "Ok");
                                 return;
                             }
-                            var d = (Picker)lst;
-                            item.Genero = d.SelectedItem.ToString();
+                            var picker = (Picker)view;
+                            item.Genero = picker.SelectedItem.ToString();
                         }
 
                     }
 
                     row = 0;
-                    foreach (View lst in stackEtniaPickersHostess.Children)
+                    foreach (View view in stackEtniaPickersHostess.Children)
                     {
                         row++;
                         if (item.ModeloEventoId == row)
                         {
-                            if (((Picker)lst).SelectedIndex < 0)
+                            if (((Picker)view).SelectedIndex < 0)
                             {
                                 await DisplayAlert("bellato", "Preencher todos os requisitos!", "Ok");
                                 return;
                             }
-                            var pIndex = ((Picker)lst).SelectedIndex.ToString();
+                            var pIndex = ((Picker)view).SelectedIndex.ToString();
                             item.Etnia = pIndex;
                         }
 
                     }
                     row = 0;
-                    foreach (View lst in stackRequisitosEntryHostess.Children)
+                    foreach (View view in stackRequisitosEntryHostess.Children)
                     {
                         row++;
                         if (item.ModeloEventoId == row)
                         {
-                            if (((Picker)lst).SelectedIndex < 0)
+                            if (((Picker)view).SelectedIndex < 0)
                             {
                                 await DisplayAlert("bellato", "Preencher todos os requisitos!", "Ok");
                                 return;
                             }
-                            var pIndex = ((Picker)lst).SelectedIndex.ToString();
+                            var pIndex = ((Picker)view).SelectedIndex.ToString();
                             item.Requisito = pIndex;
                         }
 
@@ -418,50 +418,50 @@ namespace bellato
                 if (item.Tipo == TipoModeloEvento.PROMOTERS)
                 {
                     row = 0;
-                    foreach (View lst in stackGeneroPickersPromoters.Children)
+                    foreach (View view in stackGeneroPickersPromoters.Children)
                     {
                         row++;
                         if (item.ModeloEventoId == row)
                         {
-                            if (((Picker)lst).SelectedIndex < 0)
+                            if (((Picker)view).SelectedIndex < 0)
                             {
                                 await DisplayAlert("bellato", "Preencher todos os requisitos!", "Ok");
                                 return;
                             }
-                            var d = (Picker)lst;
-                            item.Genero = d.SelectedItem.ToString();
+                            var picker = (Picker)view;
+                            item.Genero = picker.SelectedItem.ToString();
                         }
 
                     }
 
                     row = 0;
-                    foreach (View lst in stackEtniaPickersPromoters.Children)
+                    foreach (View view in stackEtniaPickersPromoters.Children)
                     {
                         row++;
                         if (item.ModeloEventoId == row)
                         {
-                            if (((Picker)lst).SelectedIndex < 0)
+                            if (((Picker)view).SelectedIndex < 0)
                             {
                                 await DisplayAlert("bellato", "Preencher todos os requisitos!", "Ok");
                                 return;
                             }
-                            var pIndex = ((Picker)lst).SelectedIndex.ToString();
+                            var pIndex = ((Picker)view).SelectedIndex.ToString();
                             item.Etnia = pIndex;
                         }
 
                     }
                     row = 0;
-                    foreach (View lst in stackRequisitosEntryPromoters.Children)
+                    foreach (View view in stackRequisitosEntryPromoters.Children)
                     {
                         row++;
                         if (item.ModeloEventoId == row)
                         {
-                            if (((Picker)lst).SelectedIndex < 0)
+                            if (((Picker)view).SelectedIndex < 0)
                             {
                                 await DisplayAlert("bellato", "Preencher todos os requisitos!", "Ok");
                                 return;
                             }
-                            var pIndex = ((Picker)lst).SelectedIndex.ToString();
+                            var pIndex = ((Picker)view).SelectedIndex.ToString();
                             item.Requisito = pIndex;
                         }
 
@@ -471,51 +471,51 @@ namespace bellato
                 if (item.Tipo == TipoModeloEvento.RECEPCIONISTA)
                 {
                     row = 0;
-                    foreach (View lst in stackGeneroPickersRecepcionista.Children)
+                    foreach (View view in stackGeneroPickersRecepcionista.Children)
                     {
                         row++;
                         if (item.ModeloEventoId == row)
                         {
-                            if (((Picker)lst).SelectedIndex < 0)
+                            if (((Picker)view).SelectedIndex < 0)
                             {
                                 await DisplayAlert("bellato", "Preencher todos os requisitos!", "Ok");
                                 return;
                             }
 
-                            var d = (Picker)lst;
-                            item.Genero = d.SelectedItem.ToString();
+                            var picker = (Picker)view;
+                            item.Genero = picker.SelectedItem.ToString();
                         }
 
                     }
 
                     row = 0;
-                    foreach (View lst in stackEtniaPickersRecepcionista.Children)
+                    foreach (View view in stackEtniaPickersRecepcionista.Children)
                     {
                         row++;
                         if (item.ModeloEventoId == row)
                         {
-                            if (((Picker)lst).SelectedIndex < 0)
+                            if (((Picker)view).SelectedIndex < 0)
                             {
                                 await DisplayAlert("bellato", "Preencher todos os requisitos!", "Ok");
                                 return;
                             }
-                            var pIndex = ((Picker)lst).SelectedIndex.ToString();
+                            var pIndex = ((Picker)view).SelectedIndex.ToString();
                             item.Etnia = pIndex;
                         }
 
                     }
                     row = 0;
-                    foreach (View lst in stackRequisitosEntryRecepcionista.Children)
+                    foreach (View view in stackRequisitosEntryRecepcionista.Children)
                     {
                         row++;
                         if (item.ModeloEventoId == row)
                         {
-                            if (((Picker)lst).SelectedIndex < 0)
+                            if (((Picker)view).SelectedIndex < 0)
                             {
                                 await DisplayAlert("bellato", "Preencher todos os requisitos!", "Ok");
                                 return;
                             }
-                            var pIndex = ((Picker)lst).SelectedIndex.ToString();
+                            var pIndex = ((Picker)view).SelectedIndex.ToString();
                             item.Requisito = pIndex;
                         }
 
@@ -526,50 +526,50 @@ namespace bellato
                 if (item.Tipo == TipoModeloEvento.RECEPCIONISTABILINGUI)
                 {
                     row = 0;
-                    foreach (View lst in stackGeneroPickersRecepcionistaBilingui.Children)
+                    foreach (View view in stackGeneroPickersRecepcionistaBilingui.Children)
                     {
                         row++;
                         if (item.ModeloEventoId == row)
                         {
-                            if (((Picker)lst).SelectedIndex < 0)
+                            if (((Picker)view).SelectedIndex < 0)
                             {
                                 await DisplayAlert("bellato", "Preencher todos os requisitos!", "Ok");
                                 return;
                             }
-                            var d = (Picker)lst;
-                            item.Genero = d.SelectedItem.ToString();
+                            var picker = (Picker)view;
+                            item.Genero = picker.SelectedItem.ToString();
                         }
 
                     }
 
                     row = 0;
-                    foreach (View lst in stackEtniaPickersRecepcionistaBilingui.Children)
+                    foreach (View view in stackEtniaPickersRecepcionistaBilingui.Children)
                     {
                         row++;
                         if (item.ModeloEventoId == row)
                         {
-                            if (((Picker)lst).SelectedIndex < 0)
+                            if (((Picker)view).SelectedIndex < 0)
                             {
                                 await DisplayAlert("bellato", "Preencher todos os requisitos!", "Ok");
                                 return;
                             }
-                            var pIndex = ((Picker)lst).SelectedIndex.ToString();
+                            var pIndex = ((Picker)view).SelectedIndex.ToString();
                             item.Etnia = pIndex;
                         }
 
                     }
                     row = 0;
-                    foreach (View lst in stackRequisitosEntryRecepcionistaBilingui.Children)
+                    foreach (View view in stackRequisitosEntryRecepcionistaBilingui.Children)
                     {
                         row++;
                         if (item.ModeloEventoId == row)
                         {
-                            if (((Picker)lst).SelectedIndex < 0)
+                            if (((Picker)view).SelectedIndex < 0)
                             {
                                 await DisplayAlert("bellato", "Preencher todos os requisitos!", "Ok");
                                 return;
                             }
-                            var pIndex = ((Picker)lst).SelectedIndex.ToString();
+                            var pIndex = ((Picker)view).SelectedIndex.ToString();
                             item.Requisito = pIndex;
                         }
 
@@ -579,50 +579,50 @@ namespace bellato
                 if (item.Tipo == TipoModeloEvento.SUPERVISOR)
                 {
                     row = 0;
-                    foreach (View lst in stackGeneroPickersSupervisor.Children)
+                    foreach (View view in stackGeneroPickersSupervisor.Children)
                     {
                         row++;
                         if (item.ModeloEventoId == row)
                         {
-                            if (((Picker)lst).SelectedIndex < 0)
+                            if (((Picker)view).SelectedIndex < 0)
                             {
                                 await DisplayAlert("bellato", "Preencher todos os requisitos!", "Ok");
                                 return;
                             }
-                            var d = (Picker)lst;
-                            item.Genero = d.SelectedItem.ToString();
+                            var picker = (Picker)view;
+                            item.Genero = picker.SelectedItem.ToString();
                         }
 
                     }
 
                     row = 0;
-                    foreach (View lst in stackEtniaPickersSupervisor.Children)
+                    foreach (View view in stackEtniaPickersSupervisor.Children)
                     {
                         row++;
                         if (item.ModeloEventoId == row)
                         {
-                            if (((Picker)lst).SelectedIndex < 0)
+                            if (((Picker)view).SelectedIndex < 0)
                             {
                                 await DisplayAlert("bellato", "Preencher todos os requisitos!", "Ok");
                                 return;
                             }
-                            var pIndex = ((Picker)lst).SelectedIndex.ToString();
+                            var pIndex = ((Picker)view).SelectedIndex.ToString();
                             item.Etnia = pIndex;
                         }
 
                     }
                     row = 0;
-                    foreach (View lst in stackRequisitosEntrySupervisor.Children)
+                    foreach (View view in stackRequisitosEntrySupervisor.Children)
                     {
                         row++;
                         if (item.ModeloEventoId == row)
                         {
-                            if (((Picker)lst).SelectedIndex < 0)
+                            if (((Picker)view).SelectedIndex < 0)
                             {
                                 await DisplayAlert("bellato", "Preencher todos os requisitos!", "Ok");
                                 return;
                             }
-                            var pIndex = ((Picker)lst).SelectedIndex.ToString();
+                            var pIndex = ((Picker)view).SelectedIndex.ToString();
                             item.Requisito = pIndex;
                         }
 

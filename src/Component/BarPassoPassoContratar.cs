@@ -83,22 +83,22 @@ namespace bellato.Component
             stackBtn4.Children.Add(btnPasso04);
             stackBtn5.Children.Add(btnPasso05);
             stackBtn1.BackgroundColor = stackBtn2.BackgroundColor = stackBtn3.BackgroundColor = stackBtn4.BackgroundColor = stackBtn5.BackgroundColor = Color.Black;
-            if (Convert.ToInt32(ind) == Convert.ToInt32(1)) {
+            if (ind == 1) {
                 stackBtn1.BackgroundColor = Color.Purple;
             }
-            if (Convert.ToInt32(ind) == Convert.ToInt32(2))
+            if (ind == 2)
             {
                 stackBtn2.BackgroundColor = Color.Purple;
             }
-            if (Convert.ToInt32(ind) == Convert.ToInt32(3))
+            if (ind == 3)
             {
                 stackBtn3.BackgroundColor = Color.Purple;
             }
-            if (Convert.ToInt32(ind) == Convert.ToInt32(4))
+            if (ind == 4)
             {
                 stackBtn4.BackgroundColor = Color.Purple;
             }
-            if (Convert.ToInt32(ind) == Convert.ToInt32(5))
+            if (ind == 5)
             {
                 stackBtn5.BackgroundColor = Color.Purple;
             }
