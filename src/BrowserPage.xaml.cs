@@ -165,7 +165,7 @@ namespace bellato
             catch (Exception)
             {
                 btnProcessar.IsEnabled = true;
-                await DisplayAlert("bellato", $"Problemas ao efetuar pagamento.", "Ok");
+                await DisplayAlert("bellato", "Problemas ao efetuar pagamento.", "Ok");
             }
 
             // Reached after a successful charge and after a caught exception. The two early
