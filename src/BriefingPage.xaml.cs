@@ -253,7 +253,7 @@ namespace bellato
 
         void MontarTela()
         {
-            var accordion = new Accordion() { FirstExpaned = false, DataSource = LoadObjetosAccordion() };
+            var accordion = new Accordion() { FirstExpanded = false, DataSource = LoadObjetosAccordion() };
             accordion.DataBind();
 
             var scrollPrincipal = new ScrollView { VerticalOptions = LayoutOptions.FillAndExpand, HorizontalOptions = LayoutOptions.FillAndExpand, Padding = new Thickness(0, 0, 0, 0), Margin = new Thickness(0, 0, 0, 0) };

@@ -172,7 +172,7 @@ namespace bellato
             await Navigation.PopAsync();
         }
 
-        private async void LoadHeadLsitagem()
+        private async void LoadHeadListagem()
         {
             
         }

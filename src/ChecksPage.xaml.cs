@@ -170,7 +170,7 @@ namespace bellato
             await Navigation.PopAsync();
         }
 
-        private async void LoadHeadLsitagem()
+        private async void LoadHeadListagem()
         {
             
         }

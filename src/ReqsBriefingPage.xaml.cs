@@ -224,11 +224,11 @@ namespace bellato
         void MontarTela()
         {
             // Each role with at least one slot in the event becomes one accordion section, in the
-            // order that LoadObjetosAccordion adds them. FirstExpaned opens the first section that
+            // order that LoadObjetosAccordion adds them. FirstExpanded opens the first section that
             // is present, which is not always the receptionist one.
             var accTipos = new Accordion
             {
-                FirstExpaned = true,
+                FirstExpanded = true,
                 DataSource = LoadObjetosAccordion()
             };
 
@@ -961,7 +961,7 @@ namespace bellato
 
         /// <summary>
         /// Same layout for SUPERVISOR slots. It is the last section added, so when it is the only
-        /// role present, FirstExpaned opens it.
+        /// role present, FirstExpanded opens it.
         /// </summary>
         void AddSupervisor(List<AccordionSource> vResult)
         {

@@ -13,7 +13,7 @@ namespace bellato.Component
         /// <summary>
         /// Opens the first section when DataBind builds them; the others start closed.
         /// </summary>
-        public bool FirstExpaned { get; set; }
+        public bool FirstExpanded { get; set; }
 
         public void DataBind()
         {
@@ -31,7 +31,7 @@ namespace bellato.Component
                 var content = source.ContentItems;
                 if (content != null)
                 {
-                    content.IsVisible = first && FirstExpaned;
+                    content.IsVisible = first && FirstExpanded;
                     header.Clicked += (s, e) => content.IsVisible = !content.IsVisible;
                 }
                 stack.Children.Add(header);
