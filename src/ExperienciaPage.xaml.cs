@@ -373,13 +373,11 @@ namespace bellato
         private void BtnRemover_Clicked(object sender, EventArgs e)
         {
             var btn = (Button)sender;
-            
-            if (!String.IsNullOrEmpty(btn.CommandParameter.ToString()))
+            // CommandParameter holds the entry itself, set in AdicionarNoStack, so new entries
+            // (all with ExperienciaId 0) are told apart.
+            var item = btn.CommandParameter as ExperienciaModelo;
+            if (item != null)
             {
-                // CommandParameter holds the entry itself, set in AdicionarNoStack, so new entries
-                // (all with ExperienciaId 0) are told apart.
-                var item = (ExperienciaModelo)btn.CommandParameter;
-
                 item.st = false;
 
                 this.LoadListagem();
