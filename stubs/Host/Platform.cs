@@ -3,7 +3,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Diagnostics;
+using System.Diagnostics.Tracing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -38,7 +38,7 @@ namespace Host
         public void Enqueue(Action action) => queue.Add(action);
 
         /// <summary>Runs the queued work until none has come for quietMs, the thread pool has none waiting and no HTTP
-        /// request is in flight (at most maxMs in all).</summary>
+        /// reply is still on its way to the app (at most maxMs in all).</summary>
         public void Settle(int quietMs = 250, int maxMs = 30000, Action whenIdle = null)
         {
             var previous = Current;
@@ -52,7 +52,8 @@ namespace Host
                     if (!queue.TryTake(out var action, quietMs))
                     {
                         whenIdle?.Invoke();
-                        if (queue.Count == 0 && ThreadPool.PendingWorkItemCount == 0 && HttpRequests.InFlight == 0) break;
+                        // A reply leaves the count only after its continuation is queued, so the count is read first.
+                        if (HttpRequests.InFlight == 0 && queue.Count == 0 && ThreadPool.PendingWorkItemCount == 0) break;
                         continue;
                     }
                     try { action(); }
@@ -63,27 +64,42 @@ namespace Host
         }
     }
 
-    /// <summary>Counts the HttpClient requests in flight, through .NET's HTTP diagnostics (request and response events).</summary>
-    class HttpRequests : IObserver<DiagnosticListener>, IObserver<KeyValuePair<string, object>>
+    /// <summary>Counts the HttpClient requests whose reply the app has not been handed yet, through .NET's HTTP events.
+    /// A request counts from RequestStart until the thread that finished it (RequestStop, after the body is read) leaves
+    /// that piece of work, so only after it completed the app's task: posted the continuation to the queue, or woke the
+    /// caller that waits on the result.</summary>
+    class HttpRequests : EventListener
     {
         static int inFlight;
+        // Set on the finishing thread; its value changes back only when that thread's context changes.
+        static readonly AsyncLocal<Reply> reply = new AsyncLocal<Reply>(change =>
+        {
+            if (change.ThreadContextChanged) change.PreviousValue?.Hand();
+        });
         public static int InFlight => Volatile.Read(ref inFlight);
-        public static void Watch() => DiagnosticListener.AllListeners.Subscribe(new HttpRequests());
+        public static void Watch() => new HttpRequests();
 
-        public void OnNext(DiagnosticListener listener)
+        protected override void OnEventSourceCreated(EventSource source)
         {
-            if (listener.Name == "HttpHandlerDiagnosticListener")
-                listener.Subscribe(this, name => name == "System.Net.Http.Request" || name == "System.Net.Http.Response");
+            if (source.Name == "System.Net.Http") EnableEvents(source, EventLevel.Informational);
         }
 
-        public void OnNext(KeyValuePair<string, object> e)
+        protected override void OnEventWritten(EventWrittenEventArgs e)
         {
-            if (e.Key == "System.Net.Http.Request") Interlocked.Increment(ref inFlight);
-            else if (e.Key == "System.Net.Http.Response") Interlocked.Decrement(ref inFlight);
+            if (e.EventName == "RequestStart") Interlocked.Increment(ref inFlight);
+            else if (e.EventName == "RequestStop") reply.Value = new Reply { Earlier = reply.Value };
         }
 
-        public void OnCompleted() { }
-        public void OnError(Exception error) { }
+        class Reply
+        {
+            int handed;
+            public Reply Earlier;
+            public void Hand()
+            {
+                if (Interlocked.Exchange(ref handed, 1) == 0) Interlocked.Decrement(ref inFlight);
+                Earlier?.Hand();
+            }
+        }
     }
 
     public class PlatformServices : IPlatformServices
