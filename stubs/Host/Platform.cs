@@ -2,7 +2,6 @@
 // that runs a queue of work, timers, a ticker, named sizes, and opening addresses (printed, never fetched).
 using System;
 using System.Collections.Concurrent;
-using System.Collections.Generic;
 using System.Diagnostics.Tracing;
 using System.IO;
 using System.Linq;
